@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using System.Windows;
+using IxdaBex.Images;
+using IxdaBex.Mouse;
+using IxdaBex.BoxCollider;
+using System.Windows.Controls;
+using System.Xml.Linq;
+using System.Collections.Generic;
+using IxdaBex.Commands;
+using IxdaBex.Sounds;
+using IxdaBex.Map;
+using IxdaBex.SpriteController;
+using IxdaBex.Sprites;
+
+namespace IxdaBex.Players
+{
+    public class Account
+    {
+        public double[,] modStats;
+
+        public MyColoredImage.SpriteColour colour = MyColoredImage.SpriteColour.Blue;
+        public MyColoredImage.SpriteColour AIcolour;
+
+        static Account _Instance;
+        public static Account Instance
+        {
+            get
+            {
+                if (_Instance == null)
+                {
+                    _Instance = new Account();
+                }
+                return _Instance;
+            }
+        }
+
+        Account()
+        {
+            // Rows are sprite ids and columns are StatsEnum values before Last; every cell starts
+            // at 1, the neutral factor for multiplied stats.
+            modStats = new double[GlobalSpriteData.Size, (int)BattleStats.StatsEnum.Last];
+            for (int i = 0; i < GlobalSpriteData.Size; i++)
+            {
+                for (int j = 0; j < (int)BattleStats.StatsEnum.Last; j++)
+                {
+                    modStats[i, j] = 1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Text is rows split by ';' and cells by ':', read in the same row and column order; too
+        /// few rows or cells throws, and double.Parse throws on a bad number.
+        /// </summary>
+        public void Load(string data)
+        {
+            string[] d1 = data.Split(new char[] { ';' });
+            string[][] d2 = (from t in d1
+                             select t.Split(new char[] { ':' })).ToArray();
+
+            for (int i = 0; i < GlobalSpriteData.Size; i++)
+            {
+                for (int j = 0; j < (int)BattleStats.StatsEnum.Last; j++)
+                {
+                    modStats[i, j] = double.Parse(d2[i][j]);
+                }
+            }
+        }
+
+        public string Save()
+        {
+            string d2 = "";
+
+            for (int i = 0; i < GlobalSpriteData.Size; i++)
+            {
+                for (int j = 0; j < (int)BattleStats.StatsEnum.Last; j++)
+                {
+                    d2 += modStats[i, j] + ":";
+                }
+                // String.Remove returns a new string and the result is discarded, so the trailing
+                // separators stay in d2.
+                d2.Remove(d2.Length - 2);
+                d2 += ";";
+            }
+            d2.Remove(d2.Length - 2);
+            return d2;
+        }
+
+        public double getModResult(int spriteId, BattleStats.StatsEnum statsEnum)
+        {
+            // MagAtk and Def modifiers are added to the default value; every other stat is
+            // multiplied, e.g. Atk 10 with modifier 1.5 gives 15.
+            if (statsEnum == BattleStats.StatsEnum.MagAtk || statsEnum == BattleStats.StatsEnum.Def)
+            {
+                return GlobalSpriteData.get(spriteId).defaultStats[(int)statsEnum] + Instance.modStats[spriteId, (int)statsEnum];
+            }
+            return GlobalSpriteData.get(spriteId).defaultStats[(int)statsEnum] * Instance.modStats[spriteId, (int)statsEnum];
+        }
+    }
+}

@@ -172,8 +172,8 @@ namespace IxdaBex.Map
                 startPoint = e.GetPosition(mapImage);
                 this.selectionTransform.ScaleX = 1;
                 this.selectionTransform.ScaleY = 1;
-                this.selectionTransform.TranslateX = startPoint.X;
-                this.selectionTransform.TranslateY = startPoint.Y;
+                this.selectionTranslate.X = startPoint.X;
+                this.selectionTranslate.Y = startPoint.Y;
                 this.selectionRect.StrokeThickness = 1;
             }
         }

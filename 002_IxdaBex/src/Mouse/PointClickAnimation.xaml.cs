@@ -20,6 +20,8 @@ namespace IxdaBex.Mouse
 
         const int size = 50;
 
+        Storyboard storyboard { get { return (Storyboard)Resources["storyboard"]; } }
+
         public PointClickAnimation()
         {
             InitializeComponent();
@@ -35,7 +37,7 @@ namespace IxdaBex.Mouse
             this.Visibility = Visibility.Visible;
             this.SetValue(Canvas.LeftProperty, p.X - (size / 2));
             this.SetValue(Canvas.TopProperty, p.Y - (size / 2));
-            storyboard.Begin();
+            storyboard.Begin(this);
         }
 
         private void storyboard_Completed(object sender, EventArgs e)

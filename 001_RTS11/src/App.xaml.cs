@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Browser;
+using System.Windows.Threading;
 using IxdaBex.Players;
 
 namespace RTS11
@@ -14,7 +15,7 @@ namespace RTS11
             // not missed.
             this.Startup += this.Application_Startup;
             this.Exit += this.Application_Exit;
-            this.UnhandledException += this.Application_UnhandledException;
+            this.DispatcherUnhandledException += this.Application_UnhandledException;
             this.InitializeComponent();
         }
 
@@ -23,7 +24,7 @@ namespace RTS11
             Controller.Init();
             // RootVisual has to be set between the two init stages; Init must create mainPage
             // first, and Init2 runs once the page is attached.
-            this.RootVisual = Controller.mainPage;
+            new Window { Content = Controller.mainPage, SizeToContent = SizeToContent.WidthAndHeight }.Show();
             Controller.Init2();
         }
 
@@ -34,7 +35,7 @@ namespace RTS11
             UserPreference.Save();
         }
 
-        private void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
+        private void Application_UnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
             // If the app is running outside of the debugger then report the exception using
             // the browser's exception mechanism.
@@ -46,15 +47,15 @@ namespace RTS11
                 e.Handled = true;
                 // The report is deferred through the dispatcher so that it runs after the
                 // exception handling has returned.
-                Deployment.Current.Dispatcher.BeginInvoke(delegate { ReportErrorToDOM(e); });
+                Dispatcher.BeginInvoke(delegate { ReportErrorToDOM(e); });
             }
         }
 
-        private void ReportErrorToDOM(ApplicationUnhandledExceptionEventArgs e)
+        private void ReportErrorToDOM(DispatcherUnhandledExceptionEventArgs e)
         {
             try
             {
-                string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
+                string errorMsg = e.Exception.Message + e.Exception.StackTrace;
                 // Backslashes are escaped first and double quotes become single quotes so the text
                 // can sit inside a JavaScript string literal; line breaks become \n escapes.
                 errorMsg = errorMsg.Replace("\\", "\\\\").Replace('"', '\'').Replace("\r\n", @"\n").Replace("\n", @"\n").Replace("\r", @"\n");

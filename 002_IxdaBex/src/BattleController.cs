@@ -164,7 +164,7 @@ namespace IxdaBex {
 
             dashboard.minimap.spriteArea.Children.Clear();
             ccursor.DefaultMouse();
-            ccursor.storyboard.Stop();
+            ccursor.storyboard.Stop(ccursor);
 
             GC.Collect();
         }

@@ -28,7 +28,7 @@ namespace RTS11.Popup
 
             // The summary is opened when the popup unloads rather than on OK, so it appears
             // however the window is closed.
-            this.Unloaded += new RoutedEventHandler(VictoryDefeat_Unloaded);
+            this.Closed += new EventHandler(VictoryDefeat_Unloaded);
         }
 
         /// <summary>

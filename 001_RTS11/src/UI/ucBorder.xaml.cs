@@ -13,7 +13,7 @@ namespace RTS11.UI
         /// Loaded once per type and shared by every border instance; the other three corners are
         /// rotated copies of this one image.
         /// </summary>
-        private static WriteableBitmap cornerTL = new WriteableBitmap(0, 0).FromResource("../Images/UI/border1corner.png");
+        private static WriteableBitmap cornerTL = BitmapFactory.New(0, 0).FromResource("../Images/UI/border1corner.png");
         private static WriteableBitmap cornerTR = cornerTL.Clone().Rotate(90);
         private static WriteableBitmap cornerBR = cornerTL.Clone().Rotate(180);
         private static WriteableBitmap cornerBL = cornerTL.Clone().Rotate(270);
@@ -22,7 +22,7 @@ namespace RTS11.UI
         /// One side image, rotated into the other three edges, so all sides match the bottom
         /// strip's artwork.
         /// </summary>
-        private static WriteableBitmap SideB = new WriteableBitmap(0, 0).FromResource("../Images/UI/border1side.png");
+        private static WriteableBitmap SideB = BitmapFactory.New(0, 0).FromResource("../Images/UI/border1side.png");
         private static WriteableBitmap SideL = SideB.Clone().Rotate(90);
         private static WriteableBitmap SideT = SideB.Clone().Rotate(180);
         private static WriteableBitmap SideR = SideB.Clone().Rotate(270);

@@ -14,7 +14,7 @@ namespace RTS11.UI
         /// every border instance shares them. Only the top-left corner and bottom side images exist
         /// as files; the other six are rotated copies.
         /// </summary>
-        static WriteableBitmap cornerTL = (new WriteableBitmap(0,0)).FromResource("../Images/UI/border2corner.png");
+        static WriteableBitmap cornerTL = (BitmapFactory.New(0,0)).FromResource("../Images/UI/border2corner.png");
         /// <summary>
         /// Each rotation works on a clone, so the loaded top-left source is left unrotated for the
         /// corner that uses it as is.
@@ -22,7 +22,7 @@ namespace RTS11.UI
         static WriteableBitmap cornerTR = cornerTL.Clone().Rotate(90);
         static WriteableBitmap cornerBR = cornerTL.Clone().Rotate(180);
         static WriteableBitmap cornerBL = cornerTL.Clone().Rotate(270);
-        static WriteableBitmap SideB = (new WriteableBitmap(0,0)).FromResource("../Images/UI/border2side.png");
+        static WriteableBitmap SideB = (BitmapFactory.New(0,0)).FromResource("../Images/UI/border2side.png");
         /// <summary>
         /// Rotating the bottom side by 90, 180 and 270 gives the left, top and right sides. The
         /// cell each one is placed in must match that turn, or the frame faces the wrong way.

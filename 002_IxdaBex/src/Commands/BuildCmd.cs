@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Logic;
 using IxdaBex.Models;
 using IxdaBex.Players;
@@ -60,7 +61,7 @@ namespace IxdaBex.Commands
             // Snaps to a 40-pixel grid and centres the building on the cell, e.g. cursor X 95 with
             // size 80 gives 80 + 40 = 120.
             target.Position = new Point((int)(BattleController.ccursor.lastPosBld.X / 40) * 40 + halfSize, (int)(BattleController.ccursor.lastPosBld.Y / 40) * 40 + halfSize);
-            if (CollisionLogic.BuildingCollision(tempClosestPeon, target.Position, spriteId, true) == CollisionStatus.Impossible)
+            if ((CollisionStatus)CollisionLogic.BuildingCollision(tempClosestPeon, target.Position, spriteId, true) == CollisionStatus.Impossible)
             {
                 return;
             }
@@ -71,7 +72,7 @@ namespace IxdaBex.Commands
             GiveCmd();
             tempClosestPeon = null;
 
-            if (BattleController.keyHandler.IsKeyPressed(System.Windows.Input.Key.Shift))
+            if (BattleController.keyHandler.IsKeyPressed(System.Windows.Input.Key.LeftShift))
             {
                 shiftCount += 1;
             }
@@ -98,7 +99,7 @@ namespace IxdaBex.Commands
         {
             if (u.goTowards(this, target, Sprites.GlobalSpriteData.get(spriteId).size / 2))
             {
-                CollisionStatus fsc = CollisionLogic.BuildingCollision(u, target.Position, spriteId, true);
+                CollisionStatus fsc = (CollisionStatus)CollisionLogic.BuildingCollision(u, target.Position, spriteId, true);
 
                 // Units in the way get 6 seconds to move off the site before the order is dropped
                 // and refunded.

@@ -47,7 +47,7 @@ namespace IxdaBex.Commands
                 GiveCmd();
                 // Holding Shift keeps targeting mode open so more targets can be queued. Otherwise
                 // targeting ends after this one order.
-                if (BattleController.keyHandler.IsKeyPressed(Key.Shift)) {
+                if (BattleController.keyHandler.IsKeyPressed(Key.LeftShift)) {
                     shiftCount++;
                 }
                 else {

@@ -139,7 +139,7 @@ namespace IxdaBex.Commands
             
             // Holding Shift keeps targeting active and counts the queued order; otherwise
             // targeting mode ends after one order.
-            if (BattleController.keyHandler.IsKeyPressed(Key.Shift))
+            if (BattleController.keyHandler.IsKeyPressed(Key.LeftShift))
             {
                 shiftCount += 1;
             }

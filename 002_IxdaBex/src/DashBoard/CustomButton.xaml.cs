@@ -31,13 +31,15 @@ namespace IxdaBex.DashBoard {
         Border borderNumber;
         TextBlock txtNumber;
 
+        Storyboard storyPressed { get { return (Storyboard)Resources["storyPressed"]; } }
+
         /// <summary>
         /// The strip is cut into 5 square frames, each as wide as the strip is tall. For example, a
         /// 40-pixel-high strip gives frames at x = 0, 40, 80, 120 and 160, so it must be at least
         /// 200 pixels wide.
         /// </summary>
         static WriteableBitmap[] getAutocastAnimation() {
-            WriteableBitmap all = new WriteableBitmap(0, 0).FromResource("../Images/Button/autocasting.png");
+            WriteableBitmap all = BitmapFactory.New(0, 0).FromResource("../Images/Button/autocasting.png");
             WriteableBitmap[] anim = new WriteableBitmap[5];
             for (int w = 0; w < 5; w++) {
                 anim[w] = all.Crop(w * (all.PixelHeight), 0, all.PixelHeight, all.PixelHeight);
@@ -176,11 +178,11 @@ namespace IxdaBex.DashBoard {
             // preClicked makes a click count only if the press and the release happen on the same
             // button. Pressing on one button and releasing on another fires nothing.
             preClicked = this;
-            this.storyPressed.Stop();
-            this.storyPressed.Begin();
+            this.storyPressed.Stop(this);
+            this.storyPressed.Begin(this, true);
         }
         void CustomButton_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            this.storyPressed.Stop();
+            this.storyPressed.Stop(this);
             if (preClicked == this) {
                 preClicked = null;
                 LeftClickEvent();
@@ -189,11 +191,11 @@ namespace IxdaBex.DashBoard {
 
         void CustomButton_MouseRightButtonDown(object sender, MouseButtonEventArgs e) {
             preClicked = this;
-            this.storyPressed.Stop();
-            this.storyPressed.Begin();
+            this.storyPressed.Stop(this);
+            this.storyPressed.Begin(this, true);
         }
         void CustomButton_MouseRightButtonUp(object sender, MouseButtonEventArgs e) {
-            this.storyPressed.Stop();
+            this.storyPressed.Stop(this);
             if (preClicked == this) {
                 preClicked = null;
                 RightClickEvent();
@@ -201,7 +203,7 @@ namespace IxdaBex.DashBoard {
         }
 
         void CustomButton_MouseLeave(object sender, MouseEventArgs e) {
-            this.storyPressed.Stop();
+            this.storyPressed.Stop(this);
         }
         void CustomButton_MouseEnter(object sender, MouseEventArgs e) {
             if (MouseEnterEvent != null) {
@@ -210,8 +212,8 @@ namespace IxdaBex.DashBoard {
 
             // Re-entering while still pressed replays the pressed animation.
             if (preClicked == this) {
-                this.storyPressed.Stop();
-                this.storyPressed.Begin();
+                this.storyPressed.Stop(this);
+                this.storyPressed.Begin(this, true);
             }
         }
     }

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using IxdaBex.Commands;
-using IxdaBex.Commands.AutoCast;
 using IxdaBex.Helper;
 using IxdaBex.Images;
 using IxdaBex.Logic;

@@ -6,6 +6,7 @@ using System.Windows.Ink;
 using System.IO;
 
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 
 namespace IxdaBex.Images
 {
@@ -31,8 +32,8 @@ namespace IxdaBex.Images
         public ImageData(string uri, string name, int frameY)
         {
             Stream stream = Application.GetResourceStream(new Uri(uri, UriKind.Relative)).Stream;
-            WriteableBitmap wb = new WriteableBitmap(0, 0);
-            wb.SetSource(stream);
+            WriteableBitmap wb = BitmapFactory.New(0, 0);
+            wb = wb.FromStream(stream);
             tempImg = wb;
             frameWidth = wb.PixelWidth;
             setFrames(wb.PixelWidth, wb.PixelHeight, frameY);
@@ -50,7 +51,7 @@ namespace IxdaBex.Images
             {
                 for (int i = 0; i < frameX; i++)
                 {
-                    bmp[i, j] = new WriteableBitmap(0, 0);
+                    bmp[i, j] = BitmapFactory.New(0, 0);
                     bmp[i, j] = tempImg.Crop(new Rect(i * width, j * height, width, height));
                 }
             }

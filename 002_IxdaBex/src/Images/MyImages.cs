@@ -90,7 +90,7 @@ namespace IxdaBex.Images
 
                 int half = size / 2;
 
-                WriteableBitmap wb = new WriteableBitmap(size, size);
+                WriteableBitmap wb = BitmapFactory.New(size, size);
                 wb.Clear(Colors.Black);
 
                 // Angle still dark, in degrees, clockwise from the top. For 0.25 it is 270.

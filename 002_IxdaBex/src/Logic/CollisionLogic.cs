@@ -8,6 +8,7 @@ using IxdaBex.Sprites;
 using IxdaBex.Players;
 using IxdaBex.Images;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Commands;
 
 namespace IxdaBex.Logic {

@@ -81,7 +81,7 @@ namespace IxdaBex.Logic
 
             ClearIfDiffrentTeam(sprite);
 
-            if (BattleController.keyHandler.IsKeyPressed(Key.Shift))
+            if (BattleController.keyHandler.IsKeyPressed(Key.LeftShift))
             {
                 if (sprite.selected)
                 {
@@ -148,7 +148,7 @@ namespace IxdaBex.Logic
             }
 
             //Adding to selection
-            if (!BattleController.keyHandler.IsKeyPressed(Key.Shift))
+            if (!BattleController.keyHandler.IsKeyPressed(Key.LeftShift))
             {
                 ClearSelect();
             }
@@ -243,7 +243,7 @@ namespace IxdaBex.Logic
 
                     // Ctrl plus a digit stores the selection in that group. Only the local
                     // player's selection is saved; anything else empties the group.
-                    if (BattleController.keyHandler.IsKeyPressed(Key.Ctrl))
+                    if (BattleController.keyHandler.IsKeyPressed(Key.LeftCtrl))
                     {
                         if(MainSprite.isNull())
                         {

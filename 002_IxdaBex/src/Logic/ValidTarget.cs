@@ -120,7 +120,7 @@ namespace IxdaBex.Logic
         /// failure returns false, so at most one message is shown per call. A null caster fails
         /// before any other check, even for point targets.
         /// </summary>
-        public bool isValid(MySprite caster, Target target, bool showMessage)
+        public bool isValid(MySprite caster, Target target, bool showMessage = false)
         {
 
             if (caster == null)

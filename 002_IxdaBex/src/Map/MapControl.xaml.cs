@@ -10,6 +10,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using IxdaBex;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Sprites;
 using IxdaBex.Map;
 using IxdaBex.Mouse;
@@ -192,12 +193,12 @@ namespace IxdaBex.Map
             minimap.rectVision.Height = mapAreaHeight / (IxdaBex.BattleController.map.MiniMod);
             this.mapImage.Source = (ImageSource)IxdaBex.BattleController.map.GenerateMap();
             minimap.mapImage.Source = this.mapImage.Source;
-            fogSrc = new WriteableBitmap(IxdaBex.BattleController.map.width / FOGQUALITY, IxdaBex.BattleController.map.height / FOGQUALITY);
+            fogSrc = BitmapFactory.New(IxdaBex.BattleController.map.width / FOGQUALITY, IxdaBex.BattleController.map.height / FOGQUALITY);
             dynamicFog.Height = IxdaBex.BattleController.map.height;
             dynamicFog.Width = IxdaBex.BattleController.map.width;
             dynamicFog.Source = fogSrc;
             this.minimap.dynamicFog.Source = fogSrc;
-            clearedFogImg = new WriteableBitmap(IxdaBex.BattleController.map.width / FOGQUALITY, IxdaBex.BattleController.map.height / FOGQUALITY);
+            clearedFogImg = BitmapFactory.New(IxdaBex.BattleController.map.width / FOGQUALITY, IxdaBex.BattleController.map.height / FOGQUALITY);
             clearedFog.Height = IxdaBex.BattleController.map.height;
             clearedFog.Width = IxdaBex.BattleController.map.width;
             // The cleared fog starts fully black (alpha 255), which UnderDeepFog reads as never

@@ -121,7 +121,7 @@ namespace IxdaBex.Map
             }
             sr.Close();
 
-            this.mapSrc = new WriteableBitmap(this.width, this.height);
+            this.mapSrc = BitmapFactory.New(this.width, this.height);
 
             foreach (Tile tile in tileGrid)
             {

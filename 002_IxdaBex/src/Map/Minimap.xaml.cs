@@ -9,9 +9,6 @@ using IxdaBex.Commands;
 using IxdaBex.Helper;
 using IxdaBex.Mouse;
 using IxdaBex.Images;
-using IxdaBex.BoxCollider;
-using IxdaBex.Managers;
-using IxdaBex.SpriteController;
 using System.Xml.Linq;
 using IxdaBex.Map;
 

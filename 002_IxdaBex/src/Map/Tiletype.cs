@@ -32,11 +32,11 @@ namespace IxdaBex.Map
         /// from one top-left mask. For example, rotating top-left by 90 gives top-right, and by 270
         /// gives bottom-left.
         /// </summary>
-        private static WriteableBitmap maskL = new WriteableBitmap(0, 0).FromResource("../Map/Tiles/SideMask.png");
+        private static WriteableBitmap maskL = BitmapFactory.New(0, 0).FromResource("../Map/Tiles/SideMask.png");
         private static WriteableBitmap maskT = maskL.Clone().Rotate(90);
         private static WriteableBitmap maskR = maskL.Clone().Rotate(180);
         private static WriteableBitmap maskB = maskL.Clone().Rotate(270);
-        private static WriteableBitmap maskTL = new WriteableBitmap(0, 0).FromResource("../Map/Tiles/Mask.png");
+        private static WriteableBitmap maskTL = BitmapFactory.New(0, 0).FromResource("../Map/Tiles/Mask.png");
         private static WriteableBitmap maskTR = maskTL.Clone().Rotate(90);
         private static WriteableBitmap maskBL = maskTL.Clone().Rotate(270);
         private static WriteableBitmap maskBR = maskTL.Clone().Rotate(180);

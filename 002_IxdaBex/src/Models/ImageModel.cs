@@ -7,7 +7,6 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using IxdaBex.Helper;
 using IxdaBex.Images;
-using IxdaBex.Logger;
 using IxdaBex.Logic;
 using IxdaBex.Sprites;
 

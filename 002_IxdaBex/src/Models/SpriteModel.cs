@@ -433,7 +433,7 @@ namespace IxdaBex.Models
             if (BattleController.ccursor.cursorEnum != Mouse.CustomCursor.CursorEnum.Building)
             {
                 BattleController.ccursor.Background = selectEllipse.Stroke;
-                BattleController.ccursor.storyboard.Begin();
+                BattleController.ccursor.storyboard.Begin(BattleController.ccursor, true);
             }
         }
         public void MouseLeave()
@@ -443,7 +443,7 @@ namespace IxdaBex.Models
             if (BattleController.ccursor.cursorEnum != Mouse.CustomCursor.CursorEnum.Building)
             {
                BattleController.ccursor.Background = null;
-               BattleController.ccursor.storyboard.Stop();
+               BattleController.ccursor.storyboard.Stop(BattleController.ccursor);
             }
             selectOpacity(0f);
         }

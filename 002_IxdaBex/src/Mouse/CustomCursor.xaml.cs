@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Images;
 using IxdaBex.Commands;
 using IxdaBex.Sprites;
@@ -23,11 +24,11 @@ namespace IxdaBex.Mouse
         /// Rotated copies are built once at load so the arrow cursor can switch images without
         /// rotating on every edge scroll.
         /// </summary>
-        private static WriteableBitmap Arrow0 = new WriteableBitmap(0,0).FromResource("../Images/Cursor/Arrow_Cur.png");
+        private static WriteableBitmap Arrow0 = BitmapFactory.New(0,0).FromResource("../Images/Cursor/Arrow_Cur.png");
         private static WriteableBitmap Arrow90 = Arrow0.Clone().Rotate(90);
         private static WriteableBitmap Arrow180 = Arrow0.Clone().Rotate(180);
         private static WriteableBitmap Arrow270 = Arrow0.Clone().Rotate(270);
-        private static WriteableBitmap Arrow45 = new WriteableBitmap(0,0).FromResource("../Images/Cursor/Arrow_Corner_Cur.png");
+        private static WriteableBitmap Arrow45 = BitmapFactory.New(0,0).FromResource("../Images/Cursor/Arrow_Corner_Cur.png");
         private static WriteableBitmap Arrow135 = Arrow45.Clone().Rotate(90);
         private static WriteableBitmap Arrow225 = Arrow45.Clone().Rotate(180);
         private static WriteableBitmap Arrow315 = Arrow45.Clone().Rotate(270);
@@ -46,6 +47,8 @@ namespace IxdaBex.Mouse
         public int cursorModY;
 
         public CursorEnum cursorEnum = CursorEnum.Default;
+
+        internal Storyboard storyboard { get { return (Storyboard)Resources["storyboard"]; } }
     
         public CustomCursor()
         {

@@ -2,10 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using IxdaBex.Effect;
 using IxdaBex.Images;
-using IxdaBex.BoxCollider;
-using IxdaBex.Managers;
 using IxdaBex.Helper;
 using IxdaBex.Sprites;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Images;
 using IxdaBex.Models;
 using IxdaBex.Sprites;

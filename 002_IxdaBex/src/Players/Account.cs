@@ -3,14 +3,11 @@ using System.Linq;
 using System.Windows;
 using IxdaBex.Images;
 using IxdaBex.Mouse;
-using IxdaBex.BoxCollider;
 using System.Windows.Controls;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using IxdaBex.Commands;
-using IxdaBex.Sounds;
 using IxdaBex.Map;
-using IxdaBex.SpriteController;
 using IxdaBex.Sprites;
 
 namespace IxdaBex.Players

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Media;
 
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Images;
 using IxdaBex.Logic;
 using IxdaBex.Sprites;

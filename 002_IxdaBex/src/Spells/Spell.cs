@@ -3,6 +3,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Collections.Generic;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Logic;
 using IxdaBex.Models;
 using IxdaBex.Others;

@@ -1,11 +1,7 @@
 using System;
 using IxdaBex.Images;
-using IxdaBex.BoxCollider;
-using IxdaBex.SpriteController;
 using IxdaBex.Helper;
 using IxdaBex.Commands;
-using IxdaBex.Forms;
-using IxdaBex.Buttons;
 using IxdaBex.Others;
 
 namespace IxdaBex.Sprites

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Players;
 
 namespace IxdaBex.Sprites

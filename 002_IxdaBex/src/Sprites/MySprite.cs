@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using IxdaBex.DashBoard;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Logic;
 using IxdaBex.Map;
 using IxdaBex.Models;
@@ -369,7 +370,7 @@ namespace IxdaBex.Sprites
         }
         public void sightChange()
         {
-            fogSight.setRadius(battleStats.modStats[(int)BattleStats.ModStatEnum.Sight]);
+            fogSight.setRadius(battleStats.modStats[(int)BattleStats.StatsEnum.Sight]);
         }
 
         public virtual void changeAttackSpeed() { }

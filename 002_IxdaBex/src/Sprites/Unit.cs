@@ -7,9 +7,9 @@ using System.Windows.Media.Animation;
 using IxdaBex.Logic;
 using System.Windows.Input;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Commands;
 using IxdaBex.Players;
-using IxdaBex.Data;
 using IxdaBex.Others;
 using IxdaBex.Sound;
 using IxdaBex.Spells;
@@ -193,7 +193,7 @@ namespace IxdaBex.Sprites
         public void AddCmd(Command cmd)
         {
 
-            if (BattleController.keyHandler.IsKeyPressed(Key.Shift))
+            if (BattleController.keyHandler.IsKeyPressed(Key.LeftShift))
             {
                 if (IsPatrolCmd(cmd))
                 {
@@ -1027,7 +1027,7 @@ namespace IxdaBex.Sprites
                 }
                 if (targetCmd != null)
                 {
-                    cmdQueue.Insert(0, targetCmd);
+                    cmdQueue.Insert(0, (Command)targetCmd);
                     processCommand(0);
                     // The command is removed only if it is still at the head after one processing
                     // pass. If processing already removed it or inserted another command ahead of

@@ -5,7 +5,7 @@ using IxdaBex.Logic;
 using IxdaBex.Sound;
 using IxdaBex.Images;
 using IxdaBex.Helper;
-using IxdaBex.Effects;
+using Vector = IxdaBex.Helper.Vector;
 
 namespace IxdaBex.Sprites
 {

@@ -1,0 +1,55 @@
+using System.Windows;
+using System.Windows.Input;
+
+namespace IxdaBex.Helper
+{
+    /// <summary>
+    /// Keys pressed on the parent and not yet released or cleared. A held key counts once: the
+    /// repeats sent while it stays down are ignored, so a cleared key stays cleared until it is
+    /// pressed again. The right Shift and Ctrl are stored as the left ones. One flag per Key
+    /// value, so the worker loop can read while the UI thread writes.
+    /// </summary>
+    public class KeyHandler
+    {
+        private bool[] pressedKeys = new bool[256];
+
+        public KeyHandler(FrameworkElement parent)
+        {
+            parent.KeyDown += new KeyEventHandler(parent_KeyDown);
+            parent.KeyUp += new KeyEventHandler(parent_KeyUp);
+        }
+
+        void parent_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (!e.IsRepeat)
+            {
+                pressedKeys[(int)getKey(e.Key)] = true;
+            }
+        }
+
+        void parent_KeyUp(object sender, KeyEventArgs e)
+        {
+            pressedKeys[(int)getKey(e.Key)] = false;
+        }
+
+        private static Key getKey(Key key)
+        {
+            switch (key)
+            {
+                case Key.RightShift: return Key.LeftShift;
+                case Key.RightCtrl: return Key.LeftCtrl;
+                default: return key;
+            }
+        }
+
+        public bool IsKeyPressed(Key key)
+        {
+            return pressedKeys[(int)key];
+        }
+
+        public void ClearKeyPresses(Key key)
+        {
+            pressedKeys[(int)key] = false;
+        }
+    }
+}

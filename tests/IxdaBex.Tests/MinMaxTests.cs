@@ -16,5 +16,16 @@ namespace IxdaBex.Tests
             gold.value = 42;
             Assert.Equal(42, (int)gold);
         }
+
+        [Fact]
+        public void DoubleStartsAtMinAndIsClampedToItsBounds()
+        {
+            MinMaxDouble speed = new MinMaxDouble(0.5, 1.5);
+            Assert.Equal(0.5, (double)speed);
+            speed.value = 2;
+            Assert.Equal(1.5, (double)speed);
+            speed.value = 0;
+            Assert.Equal(0.5, (double)speed);
+        }
     }
 }

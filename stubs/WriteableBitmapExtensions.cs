@@ -1,6 +1,8 @@
 // Replaces the WriteableBitmapEx library (Silverlight): the extension methods the game calls, done
 // on WPF's WriteableBitmap. Bitmaps are Pbgra32 (premultiplied alpha), as BitmapFactory.New makes them;
-// pixels are read with CopyPixels and written back with WritePixels.
+// pixels are read with CopyPixels and written back with WritePixels. Silverlight kept a bitmap's
+// pixels in a plain array that the game's worker loop reads (the fog); WPF lets only the bitmap's own
+// thread read it, so every write is also kept in a copy that GetPixel reads.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +13,14 @@ namespace System.Windows.Media.Imaging
 {
     public static class WriteableBitmapExtensions
     {
+        class Copy
+        {
+            public int width;
+            public int[] pixels;
+        }
+
+        static ConditionalWeakTable<WriteableBitmap, Copy> copies = new ConditionalWeakTable<WriteableBitmap, Copy>();
+
         public enum BlendMode
         {
             Alpha,
@@ -173,6 +183,9 @@ namespace System.Windows.Media.Imaging
 
         public static Color GetPixel(this WriteableBitmap bmp, int x, int y)
         {
+            Copy copy;
+            if (copies.TryGetValue(bmp, out copy))
+                return ToColor(copy.pixels[y * copy.width + x]);
             return ToColor(Read(bmp, new Int32Rect(x, y, 1, 1))[0]);
         }
 
@@ -205,6 +218,9 @@ namespace System.Windows.Media.Imaging
         static void Write(WriteableBitmap bmp, Int32Rect area, int[] pixels)
         {
             bmp.WritePixels(area, pixels, area.Width * 4, 0);
+            Copy copy = copies.GetValue(bmp, b => new Copy() { width = b.PixelWidth, pixels = new int[b.PixelWidth * b.PixelHeight] });
+            for (int row = 0; row < area.Height; row++)
+                Array.Copy(pixels, row * area.Width, copy.pixels, (area.Y + row) * copy.width + area.X, area.Width);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace RTS11
         {
             // Exit is the only place the shown code writes preferences, so a volume change is kept
             // only when the application closes normally.
-            UserPreference.Save();
+            Players.UserPreference.Save();
         }
 
         private void Application_UnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)

@@ -72,9 +72,9 @@ namespace RTS11.Players
                 // Upgrade only acts on a hall with an empty build queue, so training there delays
                 // the upgrade.
                 if (player.pop_current >= 25)
-                    Upgrade(SpriteEnum.Hall, SpriteEnum.Castle);
+                    Upgrade(SpriteEnum.Hall, SpriteEnum.TownHall);
                 if (player.pop_current >= 40)
-                    Upgrade(SpriteEnum.Castle, SpriteEnum.Palace);
+                    Upgrade(SpriteEnum.TownHall, SpriteEnum.Castle);
             }
 
             // Cycles through the trainable types: TrainSprite returns true when the current type
@@ -84,7 +84,7 @@ namespace RTS11.Players
             {
                 currentTrain++;
                 if (currentTrain == SpriteEnum.Peon)
-                    currentTrain = SpriteEnum.Wizard;
+                    currentTrain = SpriteEnum.DarkMage;
             }
             int FootMan = player.getSpriteByType(4).Count;
             int HeavyFoot = player.getSpriteByType(5).Count;
@@ -137,17 +137,17 @@ namespace RTS11.Players
             }
             if (player.bldCounts[(int)SpriteEnum.Temple] > 0)
             {
-                if (player.getResearch(Controller.MageSpell1).isAvailable && player.getSpriteByType((int)SpriteEnum.Mage).Count >= 5)
+                if (player.getResearch(Controller.MageSpell1).isAvailable && player.getSpriteByType((int)SpriteEnum.HolyMage).Count >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Temple), GlobalResearch.get(Controller.MageSpell1));
-                if (player.getResearch(Controller.MageSpell2).isAvailable && player.getSpriteByType((int)SpriteEnum.Mage).Count >= 10)
+                if (player.getResearch(Controller.MageSpell2).isAvailable && player.getSpriteByType((int)SpriteEnum.HolyMage).Count >= 10)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Temple), GlobalResearch.get(Controller.MageSpell2));
-                if (player.getResearch(Controller.MageSpell3).isAvailable && player.getSpriteByType((int)SpriteEnum.Mage).Count >= 15)
+                if (player.getResearch(Controller.MageSpell3).isAvailable && player.getSpriteByType((int)SpriteEnum.HolyMage).Count >= 15)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Temple), GlobalResearch.get(Controller.MageSpell3));
-                if (player.getResearch(Controller.WizardSpell1).isAvailable && player.getSpriteByType((int)SpriteEnum.Wizard).Count >= 5)
+                if (player.getResearch(Controller.WizardSpell1).isAvailable && player.getSpriteByType((int)SpriteEnum.DarkMage).Count >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Temple), GlobalResearch.get(Controller.WizardSpell1));
-                if (player.getResearch(Controller.WizardSpell2).isAvailable && player.getSpriteByType((int)SpriteEnum.Wizard).Count >= 10)
+                if (player.getResearch(Controller.WizardSpell2).isAvailable && player.getSpriteByType((int)SpriteEnum.DarkMage).Count >= 10)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Temple), GlobalResearch.get(Controller.WizardSpell2));
-                if (player.getResearch(Controller.WizardSpell3).isAvailable && player.getSpriteByType((int)SpriteEnum.Wizard).Count >= 15)
+                if (player.getResearch(Controller.WizardSpell3).isAvailable && player.getSpriteByType((int)SpriteEnum.DarkMage).Count >= 15)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Temple), GlobalResearch.get(Controller.WizardSpell3));
             }
         }
@@ -204,12 +204,12 @@ namespace RTS11.Players
             }
             if (player.currentTarget == null)
             {
-                if (BattleController.playerA.getSpriteByType((int)SpriteEnum.WatchTower).Count > 0)
-                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.WatchTower)[0];
-                else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.CannonTower).Count > 0)
-                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.CannonTower)[0];
-                else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.GuardTower).Count > 0)
-                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.GuardTower)[0];
+                if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower).Count > 0)
+                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower)[0];
+                else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower).Count > 0)
+                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower)[0];
+                else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower).Count > 0)
+                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower)[0];
                 else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Temple).Count > 0)
                     player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Temple)[0];
                 else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Stable).Count > 0)
@@ -230,7 +230,7 @@ namespace RTS11.Players
                 foreach (Unit item in player.getArmyUnit())
                 {
                     if (item.cmdQueue.Count == 0)
-                        item.AddCmd(new TargetCmd(ITargetCmd.TargetCmdType.AttackTarget, player.currentTarget.Position));
+                        item.AddCmd(new TargetCmd(ITargetCmd.TargetCmdType.Attack, player.currentTarget.Position));
                 }
             }
         }
@@ -257,8 +257,8 @@ namespace RTS11.Players
                     case SpriteEnum.Barbarian:
                         building = getProductionBuilding(SpriteEnum.Barrack);
                         break;
-                    case SpriteEnum.Mage:
-                    case SpriteEnum.Wizard:
+                    case SpriteEnum.HolyMage:
+                    case SpriteEnum.DarkMage:
                         building = getProductionBuilding(SpriteEnum.Temple);
                         break;
                     case SpriteEnum.Bat:

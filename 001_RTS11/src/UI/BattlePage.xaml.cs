@@ -70,7 +70,7 @@ namespace RTS11.UI
             IxdaBex.DashBoard.BattleHelper.Show();
             // Timer visibility is set here from the current map's conditions, before the game loop
             // starts and the update handler writes the time.
-            if (BattleController.map.conditions.FirstOrDefault(x => x.condition == VictoryCondition.Conditions.VictoryAfterTime) != null)
+            if (BattleController.map.conditions.FirstOrDefault(x => x.condition == VictoryCondition.Conditions.Survive) != null)
             {
                 txtTime.Visibility = Visibility.Visible;
             }

@@ -46,7 +46,7 @@ namespace RTS11.UI
             switch (this.step)
             {
                 case 1:
-                    this.ProcessColour(MyColoredImage.SpriteColour.Civilian);
+                    this.ProcessColour(MyColoredImage.SpriteColour.GreenBackGround);
                     break;
                 case 2:
                     this.ProcessColour(Account.Instance.colour);
@@ -136,7 +136,7 @@ namespace RTS11.UI
                 }
             }
 
-            DashBoard.SpriteTile.FullUpdate();
+            IxdaBex.DashBoard.SpriteTile.FullUpdate();
         }
     }
 }

@@ -82,16 +82,16 @@ namespace RTS11.UI
                 this.txtMp.Text = "200";
             }
 
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.AttackSpeed);
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.Health);
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.Damage);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.AtkSpd);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.MaxHp);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.Atk);
             ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.Range);
             ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.Sight);
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.MovementSpeed);
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.ArmorMelee);
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.ArmorMissile);
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.RofMB);
-            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.RofBM);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.MoveSpd);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.Def);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.MagAtk);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.CooldownSpd);
+            ucStatsSlider.Add(this, spriteEnum, BattleStats.StatsEnum.MaxMp);
         }
 
         public void toDefault()

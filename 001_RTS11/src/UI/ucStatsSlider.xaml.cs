@@ -6,7 +6,7 @@ using System.Windows.Media.Animation;
 using IxdaBex.Images;
 using IxdaBex.Players;
 using IxdaBex.Sprites;
-using IxdaBex.Sprites.BattleStats;
+using static IxdaBex.Sprites.BattleStats;
 
 namespace RTS11.UI
 {
@@ -47,7 +47,7 @@ namespace RTS11.UI
         /// </summary>
         private int toPoint(Double value)
         {
-            if (statsEnum == StatsEnum.MOVE_SPEED || statsEnum == StatsEnum.ARMOR) //speeds//armor
+            if (statsEnum == StatsEnum.MagAtk || statsEnum == StatsEnum.Def) //speeds//armor
             {
                 return (int)value + 5;
             }
@@ -67,7 +67,7 @@ namespace RTS11.UI
         /// </summary>
         private Double toModStats(int value)
         {
-            if (statsEnum == StatsEnum.MOVE_SPEED || statsEnum == StatsEnum.ARMOR) //speeds//armor
+            if (statsEnum == StatsEnum.MagAtk || statsEnum == StatsEnum.Def) //speeds//armor
             {
                 return value - 5;
             }
@@ -151,7 +151,7 @@ namespace RTS11.UI
         {
             if (GlobalSpriteData.get((int)spriteEnum).defaultStats[(int)statsEnum] != 0)
             {
-                if (statsEnum != StatsEnum.ARMOR_TYPE || GlobalSpriteData.get((int)spriteEnum).defaultStats[(int)statsEnum] != 15)
+                if (statsEnum != StatsEnum.Last || GlobalSpriteData.get((int)spriteEnum).defaultStats[(int)statsEnum] != 15)
                 {
                     parent.Height += 25;
                     parent.totalPoints += 5;

@@ -370,7 +370,7 @@ namespace IxdaBex.Sprites
         }
         public void sightChange()
         {
-            fogSight.setRadius(battleStats.modStats[(int)BattleStats.StatsEnum.Sight]);
+            fogSight.setRadius(battleStats.GetSight());
         }
 
         public virtual void changeAttackSpeed() { }

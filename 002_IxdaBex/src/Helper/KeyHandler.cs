@@ -13,10 +13,18 @@ namespace IxdaBex.Helper
     {
         private bool[] pressedKeys = new bool[256];
 
+        /// <summary>
+        /// Listens on the parent's window, which gets every key (handled ones too, like Tab and the
+        /// arrows) even when nothing inside the parent has focus, as Silverlight's root did.
+        /// </summary>
         public KeyHandler(FrameworkElement parent)
         {
-            parent.KeyDown += new KeyEventHandler(parent_KeyDown);
-            parent.KeyUp += new KeyEventHandler(parent_KeyUp);
+            parent.Loaded += delegate
+            {
+                Window window = Window.GetWindow(parent);
+                window.AddHandler(Keyboard.KeyDownEvent, new KeyEventHandler(parent_KeyDown), true);
+                window.AddHandler(Keyboard.KeyUpEvent, new KeyEventHandler(parent_KeyUp), true);
+            };
         }
 
         void parent_KeyDown(object sender, KeyEventArgs e)

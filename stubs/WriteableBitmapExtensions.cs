@@ -186,7 +186,9 @@ namespace System.Windows.Media.Imaging
             Copy copy;
             if (copies.TryGetValue(bmp, out copy))
                 return ToColor(copy.pixels[y * copy.width + x]);
-            return ToColor(Read(bmp, new Int32Rect(x, y, 1, 1))[0]);
+            // Never written since BitmapFactory.New, so still transparent (read without the bitmap,
+            // which the worker loop may not touch).
+            return Color.FromArgb(0, 0, 0, 0);
         }
 
         /// <summary>

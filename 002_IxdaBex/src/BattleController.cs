@@ -176,6 +176,14 @@ namespace IxdaBex {
         /// 20 ms frame counts as 30 ms of game time.
         /// </summary>
         static void gameLoop_Update(object sender, TimeSpan elapsed) {
+            // Frames are counted over each second of real time for the page's FPS text.
+            _fps++;
+            _lastFpsReport += elapsed;
+            if (_lastFpsReport.TotalSeconds >= 1) {
+                stringFps = _fps + " FPS";
+                _fps = 0;
+                _lastFpsReport = TimeSpan.Zero;
+            }
             ms = elapsed.TotalMilliseconds;
             // A frame gap over 500 ms is dropped whole, so the game does not jump after a stall.
             if (ms > 500) {

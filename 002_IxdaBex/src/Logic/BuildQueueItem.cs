@@ -62,6 +62,8 @@ namespace IxdaBex.Logic
             buildTime = gResearch.buildTime;
             cost = gResearch.cost;
             ConsructorPartTwo();
+            // An item the queue refused (full, busy or unpaid) leaves the research available.
+            building.player.getResearch(gResearch.id).isResearching = building.buildQueue.Contains(this);
         }
 
 
@@ -211,10 +213,10 @@ namespace IxdaBex.Logic
             if (totalBuildTime != buildTime)
             {
                 cost.RepayFood(building.player);
-                if (isResearch)
-                {
-                    building.player.getResearch(researchId).isResearching = false;
-                }
+            }
+            if (isResearch)
+            {
+                building.player.getResearch(researchId).isResearching = false;
             }
             building.buildQueue.Remove(this);
             BattleController.dashboard.BldQueueChange(building);

@@ -83,15 +83,15 @@ namespace IxdaBex.Logic {
         }
 
         private static bool mapCollision(FloatRect rect) {
-            // X is compared with map height and Y with map width. The rect's Height is added to X
-            // and its Width to Y, so the axes are swapped consistently across both overloads.
-            if (rect.X + rect.Height > BattleController.map.height) {
+            // X is compared with map width and Y with map height. The rect's Height is added to X
+            // and its Width to Y, which is the same for the square collision rects.
+            if (rect.X + rect.Height > BattleController.map.width) {
                 return true;
             }
             if (rect.X < 0) {
                 return true;
             }
-            if (rect.Y + rect.Width > BattleController.map.width) {
+            if (rect.Y + rect.Width > BattleController.map.height) {
                 return true;
             }
             if (rect.Y < 0) {
@@ -105,13 +105,13 @@ namespace IxdaBex.Logic {
         /// inside the map.
         /// </summary>
         private static bool mapCollision(int X, int Y) {
-            if (X > BattleController.map.height) {
+            if (X > BattleController.map.width) {
                 return true;
             }
             if (X < 0) {
                 return true;
             }
-            if (Y > BattleController.map.width) {
+            if (Y > BattleController.map.height) {
                 return true;
             }
             if (Y < 0) {
@@ -129,13 +129,13 @@ namespace IxdaBex.Logic {
             // size of 100 gives a 90-pixel square that is centred on position.
             int size = (int)(GlobalSpriteData.get(buildingId).size * 0.9);
             Point topLeft = new Point(position.X - (size / 2), position.Y - (size / 2));
-            if (topLeft.X + size > BattleController.map.height) {
+            if (topLeft.X + size > BattleController.map.width) {
                 return BAD;
             }
             if (topLeft.X < 0) {
                 return BAD;
             }
-            if (topLeft.Y + size > BattleController.map.width) {
+            if (topLeft.Y + size > BattleController.map.height) {
                 return BAD;
             }
             if (topLeft.Y < 0) {

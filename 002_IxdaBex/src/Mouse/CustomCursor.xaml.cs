@@ -163,11 +163,12 @@ namespace IxdaBex.Mouse
         public void BuildingMouse()
         {
             // The overlay is added to the map control only once, on first use by either
-            // BuildingMouse or AoEMouse.
+            // BuildingMouse or AoEMouse, in the scrolled layer that holds the map image, since its
+            // position is in map coordinates.
             if (!mapAreaCursorWasAdded)
             {
                 mapAreaCursorWasAdded = true;
-                BattleController.mapControl.Children.Add(mapAreaGrid);
+                ((Panel)BattleController.mapControl.mapImage.Parent).Children.Add(mapAreaGrid);
             }
 
             this.Visibility = System.Windows.Visibility.Collapsed;
@@ -206,7 +207,7 @@ namespace IxdaBex.Mouse
             if (!mapAreaCursorWasAdded)
             {
                 mapAreaCursorWasAdded = true;
-                BattleController.mapControl.Children.Add(mapAreaGrid);
+                ((Panel)BattleController.mapControl.mapImage.Parent).Children.Add(mapAreaGrid);
             }
 
             this.Visibility = System.Windows.Visibility.Collapsed;

@@ -133,7 +133,7 @@ namespace IxdaBex.Sound
             {
                 foreach (int uri in listSound)
                 {
-                    MediaElement media = new MediaElement();
+                    MediaElement media = new MediaElement() { LoadedBehavior = MediaState.Manual };
                     media.Source = soundEffects[uri];
                     media.Volume = UserPreference.soundVolume;
                     media.MediaEnded += new RoutedEventHandler(media_MediaEnded);

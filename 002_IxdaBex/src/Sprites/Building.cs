@@ -91,9 +91,11 @@ namespace IxdaBex.Sprites
         public static void Build(Worker worker, BuildCmd cmd)
         {
             Building building = new Building(worker.player, cmd.spriteId, cmd.target.Position);
-            building.constructing = true;
+            // The time is set first: FinishCreation, on the UI thread, ends a construction whose
+            // time is 0.
             building.constructTime = new MinMaxDouble(0, building.globalSpriteData.buildTime);
             building.constructTime.value = building.globalSpriteData.buildTime;
+            building.constructing = true;
             building.Hp = building.spriteStats.MaxHp / 10;
             building.cmdAreaObj = CmdAreaObj.CancelConstruction;
             building.spriteModel.setSource(worker.player, GlobalSpriteData.preBuildId, cmd.spriteId);
@@ -258,9 +260,9 @@ namespace IxdaBex.Sprites
         {
             if (isUpgrading())
                 return;
-            upgradeId = spriteId;
             upgradeTime = new MinMaxDouble(0, GlobalSpriteData.get(spriteId).buildTime);
             upgradeTime.value = upgradeTime.max;
+            upgradeId = spriteId;
             spriteModel.futureImgId = spriteId;
             cmdAreaObj = CmdAreaObj.CancelUpgrade;
             BattleController.dashboard.BldQueueChange(this);

@@ -206,10 +206,6 @@ namespace RTS11.Players
             {
                 if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower).Count > 0)
                     player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower)[0];
-                else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower).Count > 0)
-                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower)[0];
-                else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower).Count > 0)
-                    player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Tower)[0];
                 else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Temple).Count > 0)
                     player.currentTarget = BattleController.playerA.getSpriteByType((int)SpriteEnum.Temple)[0];
                 else if (BattleController.playerA.getSpriteByType((int)SpriteEnum.Stable).Count > 0)

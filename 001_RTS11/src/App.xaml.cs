@@ -22,7 +22,7 @@ namespace RTS11
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             Controller.Init();
-            // RootVisual has to be set between the two init stages; Init must create mainPage
+            // The window has to be shown between the two init stages; Init must create mainPage
             // first, and Init2 runs once the page is attached.
             new Window { Content = Controller.mainPage, SizeToContent = SizeToContent.WidthAndHeight }.Show();
             Controller.Init2();

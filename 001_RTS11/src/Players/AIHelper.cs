@@ -79,7 +79,7 @@ namespace RTS11.Players
 
             // Cycles through the trainable types: TrainSprite returns true when the current type
             // cannot or need not be queued now, which moves on to the next enum value; reaching
-            // Peon wraps back to Wizard, so the order follows the enum layout.
+            // Peon wraps back to DarkMage, so the order follows the enum layout.
             if (TrainSprite(currentTrain))
             {
                 currentTrain++;

@@ -20,7 +20,7 @@ namespace RTS11.UI
         /// </summary>
         private int i = -1;
         /// <summary>
-        /// Loading stage: 1 to 3 tint the civilian, player and computer colours, 4 builds the
+        /// Loading stage: 1 to 3 tint the green background, player and computer colours, 4 builds the
         /// sprites.
         /// </summary>
         private int step;

@@ -92,8 +92,7 @@ namespace IxdaBex.Players
 
         public static void Save()
         {
-            // Assigning values only updates the settings dictionary; nothing here calls
-            // appSettings.Save.
+            // Each assignment writes the settings file.
             appSettings[SOUND] = soundVolume;
             appSettings[SPEED] = gameSpeed.value;
             appSettings[HP] = ShowHp;

@@ -109,7 +109,7 @@ namespace IxdaBex.Spells
             }
             else
             {
-                time -= BattleController.ms;
+                time -= BattleController.async_ms;
                 // Returns true once the timer runs out, telling the caller to remove the effect.
                 return time <= 0;
             }

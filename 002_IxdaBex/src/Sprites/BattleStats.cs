@@ -58,7 +58,7 @@ namespace IxdaBex.Sprites
 
         public double GetMagAtkPercent()
         {
-            return Math.Pow(2, -getStats(BattleStats.StatsEnum.MagAtk) / 20);
+            return Math.Pow(2, getStats(BattleStats.StatsEnum.MagAtk) / 20);
         }
 
         public double GetMagAtk()

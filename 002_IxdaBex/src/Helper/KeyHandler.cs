@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
+using IxdaBex.Commands;
 
 namespace IxdaBex.Helper
 {
@@ -38,6 +39,11 @@ namespace IxdaBex.Helper
         void parent_KeyUp(object sender, KeyEventArgs e)
         {
             pressedKeys[(int)getKey(e.Key)] = false;
+            // Releasing Shift ends the orders it queued, as a click without Shift does.
+            if (getKey(e.Key) == Key.LeftShift && ITargetCmd.shiftCount > 0)
+            {
+                ITargetCmd.Cancel();
+            }
         }
 
         private static Key getKey(Key key)

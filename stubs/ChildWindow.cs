@@ -1,15 +1,20 @@
 // Replaces the Silverlight SDK's ChildWindow: a popup over the game, shown without blocking by Show(),
-// closed by setting DialogResult, with Title and Closed. Here it is a WPF Window owned by the main
-// window, centred on it and sized to its content.
+// closed by setting DialogResult, with Title and Closed. Here it is a WPF Window owned by the topmost
+// open window, centred on it and sized to its content; while it is open its owner takes no input,
+// as the page under a ChildWindow took none, and the owner is enabled again however it closes.
+using System.Linq;
+
 namespace System.Windows.Controls
 {
     public class ChildWindow : Window
     {
         public ChildWindow()
         {
-            Owner = Application.Current.MainWindow;
+            Owner = Application.Current.Windows.Cast<Window>().Last(w => w.IsVisible && w.IsEnabled);
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             SizeToContent = SizeToContent.WidthAndHeight;
+            Loaded += delegate { Owner.IsEnabled = false; };
+            Closed += delegate { Owner.IsEnabled = true; };
         }
 
         /// <summary>

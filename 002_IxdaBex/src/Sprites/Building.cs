@@ -4,8 +4,10 @@ using System.Windows;
 using IxdaBex.Commands;
 using IxdaBex.DashBoard;
 using IxdaBex.Helper;
+using Vector = IxdaBex.Helper.Vector;
 using IxdaBex.Logic;
 using IxdaBex.Models;
+using IxdaBex.Others;
 using IxdaBex.Players;
 using IxdaBex.Sound;
 
@@ -46,6 +48,10 @@ namespace IxdaBex.Sprites
         private MinMaxDouble upgradeTime;
         private Animation fireAnimation;
         private Dictionary<Worker, double> miners = new Dictionary<Worker, double>();
+        /// <summary>
+        /// Milliseconds until a building with a projectile can shoot again.
+        /// </summary>
+        private double attackTime;
 
         public override bool selected
         {
@@ -153,6 +159,11 @@ namespace IxdaBex.Sprites
             else if (buildQueue.Count > 0)
             {
                 buildQueue[0].Update();
+            }
+
+            if (!constructing && globalSpriteData.projectileStats != null)
+            {
+                Attack();
             }
 
             if (miners.Count > 0)
@@ -331,6 +342,26 @@ namespace IxdaBex.Sprites
                 rallyPoint.setSprite(target.sprite);
             else
                 rallyPoint.setPoint(target.Position);
+        }
+        #endregion
+
+        #region attack
+        /// <summary>
+        /// Shoots the closest detected enemy within range each time its attack speed allows, as a
+        /// unit's attack does.
+        /// </summary>
+        private void Attack()
+        {
+            attackTime -= BattleController.async_ms;
+            if (attackTime > 0)
+                return;
+            MySprite target = CollisionLogic.FindClosestEnemy(this, battleStats.GetRange());
+            if (target != null && new Vector(Position, target.Position).Length <= battleStats.GetRange())
+            {
+                SoundEffectPlayer.Play(globalSpriteData.AttackSound, Position);
+                new AttackProjectile(this, target, globalSpriteData.projectileStats);
+                attackTime = battleStats.GetAtkSpdValue();
+            }
         }
         #endregion
 

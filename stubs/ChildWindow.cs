@@ -1,7 +1,8 @@
 // Replaces the Silverlight SDK's ChildWindow: a popup over the game, shown without blocking by Show(),
 // closed by setting DialogResult, with Title and Closed. Here it is a WPF Window owned by the topmost
 // open window, centred on it and sized to its content; while it is open its owner takes no input,
-// as the page under a ChildWindow took none, and the owner is enabled again however it closes.
+// as the page under a ChildWindow took none, and the owner is enabled again as it starts to close,
+// while the popup still stands, so that the owner takes the activation back.
 using System.Linq;
 
 namespace System.Windows.Controls
@@ -14,7 +15,7 @@ namespace System.Windows.Controls
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             SizeToContent = SizeToContent.WidthAndHeight;
             Loaded += delegate { Owner.IsEnabled = false; };
-            Closed += delegate { Owner.IsEnabled = true; };
+            Closing += delegate { Owner.IsEnabled = true; };
         }
 
         /// <summary>

@@ -39,7 +39,10 @@ namespace System.Windows.Media.Imaging
         {
             string assembly = Assembly.GetCallingAssembly().GetName().Name;
             Uri uri = new Uri("/" + assembly + ";component/" + relativePath.Replace("../", ""), UriKind.Relative);
-            return bmp.FromStream(Application.GetResourceStream(uri).Stream);
+            using (Stream stream = Application.GetResourceStream(uri).Stream)
+            {
+                return bmp.FromStream(stream);
+            }
         }
 
         /// <summary>

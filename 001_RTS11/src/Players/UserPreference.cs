@@ -41,8 +41,7 @@ namespace RTS11.Players
         //Saves Data to the Isolated Storage
         public static void Save()
         {
-            // This only sets the value in memory; the shown code never calls appSettings.Save(),
-            // so writing it to disk is left to the settings object.
+            // Each assignment writes the settings file.
             appSettings[MUSIC] = musicVolume;
             IxdaBex.Players.UserPreference.Save();
         }

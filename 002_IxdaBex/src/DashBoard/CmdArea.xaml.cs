@@ -64,7 +64,7 @@ namespace IxdaBex.DashBoard {
                 if (cmdAreaObj != CmdAreaObj.Cancel && cmdAreaObj != CmdAreaObj.BuildChoice && Logic.MainSprite.getCmdAreaObj() != this.cmdAreaObj) {
                     setType(Logic.MainSprite.getCmdAreaObj());
                 }
-                else if(cmdAreaObj.isUnit) {
+                else if(cmdAreaObj != null && cmdAreaObj.isUnit) {
                     for(int i = 0; i < TotalBtn; i++) {
                         if(btn[i].btn.Visibility == Visibility.Visible) {
                             btn[i].EnableCooldownAndActivate(i);

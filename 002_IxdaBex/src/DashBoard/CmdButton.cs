@@ -115,10 +115,12 @@ namespace IxdaBex.DashBoard
         }
 
         /// <summary>
-        /// Re-applies the hotkey rule after a preference change. cmd must already be set by Set.
+        /// Re-applies the hotkey rule after a preference change. A slot that Set never filled keeps
+        /// its hotkey.
         /// </summary>
         public void UpdateHotkey()
         {
+            if (cmd == null) return;
             if (!Players.UserPreference.UseQWER)
             {
                 hotKey = cmd.getHotkey();

@@ -102,11 +102,7 @@ namespace IxdaBex.DashBoard
                 currentState = SelectAreaState.Empty;
                 if (b.isConstructing()) {
                     nextState = SelectAreaState.BuildingConstruction;
-                }
-                // This is not an else-if: for a building that is constructing but not upgrading,
-                // the following branch overwrites the construction state with a queue or sprite
-                // state.
-                if (b.isUpgrading()) {
+                } else if (b.isUpgrading()) {
                     nextState = SelectAreaState.BuildingUpgrade;
                 } else if (b.buildQueue.Count == 0) {
                     nextState = SelectAreaState.SpriteSelect;

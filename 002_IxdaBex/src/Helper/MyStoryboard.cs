@@ -68,20 +68,20 @@ namespace IxdaBex.Helper {
                     }
                     time = timePerFrame;
                     frame++;
-                    // Repeat restarts at frame 0 and clears calledCompleted, so Completed fires
-                    // again on every loop.
-                    if (frame >= totalFrames) {
-                        isActive = false;
-                        if (repeat) {
-                            Start();
-                        }
-                    }
                     // Completed fires once per run, when the frame count first reaches
                     // completedFrame. This can be on the same tick as the last frame.
                     if (!calledCompleted && frame >= completedFrame) {
                         calledCompleted = true;
                         if (Completed != null) {
                             Completed();
+                        }
+                    }
+                    // Repeat restarts at frame 0 and clears calledCompleted, so Completed fires
+                    // again on every loop.
+                    if (frame >= totalFrames) {
+                        isActive = false;
+                        if (repeat) {
+                            Start();
                         }
                     }
                 }

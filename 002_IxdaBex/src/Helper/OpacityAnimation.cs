@@ -49,7 +49,7 @@ namespace IxdaBex.Helper
 
         private void AsyncUpdate()
         {
-            if (isActive)
+            if (isActive && repeat_count < repeat)
             {
                 time -= BattleController.async_ms;
                 // time counts down from duration. Going from 0 to 1 over 1000 with time 250 gives
@@ -65,7 +65,8 @@ namespace IxdaBex.Helper
                     repeat_count++;
                     if (repeat_count >= repeat)
                     {
-                        isActive = false;
+                        // The run ends on its end value, which Update writes before it stops.
+                        opacity = reverse ? from : to;
                         if (Completed != null) Completed();
                     }
                 }
@@ -111,6 +112,7 @@ namespace IxdaBex.Helper
             foreach (OpacityAnimation opacityAnimation in opacityAnimations.ToArray())
             {
                 opacityAnimation.Update();
+                if (opacityAnimation.repeat_count >= opacityAnimation.repeat) opacityAnimation.isActive = false;
             }
            
         }

@@ -34,6 +34,7 @@ namespace IxdaBex.Images
             Stream stream = Application.GetResourceStream(new Uri(uri, UriKind.Relative)).Stream;
             WriteableBitmap wb = BitmapFactory.New(0, 0);
             wb = wb.FromStream(stream);
+            stream.Dispose();
             tempImg = wb;
             frameWidth = wb.PixelWidth;
             setFrames(wb.PixelWidth, wb.PixelHeight, frameY);

@@ -215,7 +215,7 @@ namespace IxdaBex.Images {
         private static void ObnozoHSVtoRGB(double H, double S, double V, ref byte bR, ref byte bG, ref byte bB) {
             // One wrap is enough, because a shifted hue is at most 330 + 270 = 600. That wraps to
             // 240.
-            if (H > 360) {
+            if (H >= 360) {
                 H -= (double)360.0;
             }
             if (H < 0) {
@@ -235,7 +235,7 @@ namespace IxdaBex.Images {
             R = G = B = V;
 
             // The hue is split into six 60-degree sectors. For example, H=130 gives sector 2 with
-            // f≈0.17. H=360 gives sector 6, which falls through and leaves R=G=B=V.
+            // f≈0.17.
             int i = (int)Math.Floor((double)(H / 60));
             double f = H / 60 - i;
             double p = V * (1 - S);

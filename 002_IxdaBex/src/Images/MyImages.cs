@@ -84,7 +84,7 @@ namespace IxdaBex.Images
                 // Rounding to two places maps the value to one of 101 cache slots; a percent above
                 // 1 would index past the array.
                 percent = Math.Round(percent, 2);
-                int i = (int)(percent * 100);
+                int i = (int)Math.Round(percent * 100);
                 if (darkPercent[i] != null)
                     return darkPercent[i];
 

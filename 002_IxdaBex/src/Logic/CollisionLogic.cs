@@ -259,10 +259,10 @@ namespace IxdaBex.Logic {
         public static void setUnitPosition(Unit sprite, Point Position) {
             var rect = sprite.getCollisionRect(Position);
             if (isCollisionRect(sprite, rect, false)) {
-                // i is a byte, and i += 5 wraps past 255 back to a small value. The loop has no
-                // other exit except finding a free spot.
-                byte i = 5;
-                while (true) {
+                // The probes grow by 5 until they pass the map's longer side; with no free spot
+                // found, the rect is back where it started.
+                int i = 5;
+                while (i <= Math.Max(BattleController.map.width, BattleController.map.height)) {
                     // Each pass probes +i on X, then -i on X, then -i on Y, then +i on Y. Every
                     // probe that collides is undone before the next one. The first free probe
                     // wins.

@@ -340,10 +340,15 @@ namespace IxdaBex.Logic
                 sprite.selected = false;
                 listSelected.Remove(sprite);
                 isListSelectedChanged = true;
-                // Move on to another type when the last sprite of the main type is unselected.
+                // Move on to another type when the last sprite of the main type is unselected,
+                // else to another sprite of that type when it was the main sprite.
                 if (!listSelected.Any(s => s.spriteStats.Id == MainSprite.getSpriteId()))
                 {
                     NextMainSprite();
+                }
+                else if (MainSprite.Equals(sprite))
+                {
+                    SetMainSpriteType(sprite.spriteStats.Id);
                 }
                 UpdateMainspritesSelected();
             }

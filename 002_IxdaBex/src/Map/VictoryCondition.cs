@@ -56,9 +56,8 @@ namespace IxdaBex.Map
                         return "Train " + quantity + " " + GlobalSpriteData.get(this.spriteId).name;
                     }
                 case Conditions.Survive:
-                    // quantity is milliseconds; only the minutes part is shown, so 90 minutes
-                    // would read as 30.
-                    return "Survive " + TimeSpan.FromMilliseconds(quantity).ToString(@"mm") + " minutes";
+                    // quantity is milliseconds, shown as whole minutes.
+                    return "Survive " + (int)TimeSpan.FromMilliseconds(quantity).TotalMinutes + " minutes";
             }
             return "";
         }

@@ -82,7 +82,7 @@ namespace IxdaBex.Models
                 {
                     Width = 24,
                     Height = 36,
-                    Source = MyImages.Instance.getRallyPts(targetSprite.player),
+                    Source = MyImages.Instance.getRallyPts(parentBuilding.player),
                     Visibility = Visibility.Collapsed
                 };
             }

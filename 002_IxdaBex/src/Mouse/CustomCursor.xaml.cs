@@ -228,6 +228,12 @@ namespace IxdaBex.Mouse
             cursorModY = aoeRadius / 2;
             
             mapAreaGrid.Background = MyColors.Transparent;
+
+            // Undoes what BuildingMouse set on the shared overlay.
+            mapAreaGrid.Opacity = 1.0;
+            mapAreaGrid.Height = aoeRadius;
+            mapAreaGrid.Width = aoeRadius;
+            mapAreaCursor.Margin = new Thickness(0);
             
             setPos();
         }

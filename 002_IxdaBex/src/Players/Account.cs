@@ -35,13 +35,13 @@ namespace IxdaBex.Players
         Account()
         {
             // Rows are sprite ids and columns are StatsEnum values before Last; every cell starts
-            // at 1, the neutral factor for multiplied stats.
+            // neutral: 0 for MagAtk and Def, which are added, and 1 for the multiplied stats.
             modStats = new double[GlobalSpriteData.Size, (int)BattleStats.StatsEnum.Last];
             for (int i = 0; i < GlobalSpriteData.Size; i++)
             {
                 for (int j = 0; j < (int)BattleStats.StatsEnum.Last; j++)
                 {
-                    modStats[i, j] = 1;
+                    modStats[i, j] = (j == (int)BattleStats.StatsEnum.MagAtk || j == (int)BattleStats.StatsEnum.Def) ? 0 : 1;
                 }
             }
         }

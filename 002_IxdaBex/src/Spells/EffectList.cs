@@ -73,7 +73,7 @@ namespace IxdaBex.Spells
             {
                 // On an ally the dispel is wanted when it carries a debuff; on an enemy, when it
                 // carries a buff.
-                if (effects[i].Exist() && StatusEffect.effects[i].isPositiveEffect == (sprite.player == caster.player))
+                if (effects[i].Exist() && StatusEffect.effects[i].isPositiveEffect == !(sprite.player == caster.player))
                 {
                     return true;
                 }

@@ -79,19 +79,19 @@ namespace IxdaBex.Sprites
         public int GetMoveSpdPercent()
         {
             double val = getStats(BattleStats.StatsEnum.MoveSpd);
-            // Non-positive speed would divide by zero or go negative, so a fixed value is
+            // Non-positive speed would divide by zero or go negative, so the slow value 5000 is
             // returned; speed 2 gives 500.
-            if (val <= 0) return 1;
+            if (val <= 0) return 5000;
             return (int)(1000 / val);
         }
 
         public int GetAtkSpdValue()
         {
             double val = getStats(BattleStats.StatsEnum.AtkSpd);
-            // Larger AtkSpd means slower attacks, e.g. 1.0 gives 500 and 2.0 gives 250; zero or
+            // Larger AtkSpd means slower attacks, e.g. 1.0 gives 500 and 2.0 gives 1000; zero or
             // less gives 5000.
             if (val <= 0) return 5000;
-            return (int)(500 / val);
+            return (int)(500 * val);
         }
 
         public double GetCooldownSpd()

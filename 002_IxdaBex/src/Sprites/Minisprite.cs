@@ -16,7 +16,7 @@ namespace IxdaBex.Sprites
         float size;
 
         bool visibilityChanged = false;
-        private bool _isVisible = false;
+        private bool _isVisible = true;
         public bool IsVisible
         {
             set

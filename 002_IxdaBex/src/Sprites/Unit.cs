@@ -838,14 +838,13 @@ namespace IxdaBex.Sprites
 
                         if (autocast.cmdType == ITargetCmd.TargetCmdType.Repair)
                         {
-                            if (vSpritecandidates[i].spriteType == SpriteType.Building && vSpritecandidates[i].Hp < vSpritecandidates[i].spriteStats.MaxHp)
+                            if (vSpritecandidates[i].spriteType == SpriteType.Building && vSpritecandidates[i].player == player && vSpritecandidates[i].Hp < vSpritecandidates[i].spriteStats.MaxHp)
                             {
                                 TargetCmd tCmd = ((TargetCmd)autocast).Copy();
                                 tCmd.target = vSpritecandidates[i];
-                                // A repair target does not return, so each damaged building in
-                                // sight is queued at the head. The last one found, which is the
-                                // farthest, ends up first.
+                                // The closest damaged building of this player is repaired first.
                                 cmdQueue.Insert(0, tCmd);
+                                return;
                             }
                         }
                         else if (((SpellCmd)autocast).spell.validClick.isValid(this, vSpritecandidates[i]) && ((SpellCmd)autocast).spell.isUseful(this, vSpritecandidates[i]))
@@ -856,8 +855,6 @@ namespace IxdaBex.Sprites
                             return;
                         }
                     }
-                    // This fallback attack also runs after a repair autocast has already queued
-                    // work.
                     AttackClosetTarget(true);
                 }
             }

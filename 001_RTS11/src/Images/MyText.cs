@@ -130,9 +130,8 @@ namespace RTS11.Images
             spriteDesc[(int)Controller.SpriteEnum.Canon] = "Siege weapon.  Can use Explosive";
             spriteDesc[(int)Controller.SpriteEnum.Ballista] = "Siege weapon";
 
-            // Castle and TownHall are described as upgraded forms of other buildings; the text
-            // does not follow from the enum names.
-            spriteDesc[(int)Controller.SpriteEnum.Castle] = "Upgraded version of the Castle.  Has more HP, and unlocks various technologies";
+            // Castle and TownHall are described as upgraded forms of the hall before them.
+            spriteDesc[(int)Controller.SpriteEnum.Castle] = "Upgraded version of the Town Hall.  Has more HP, and unlocks various technologies";
             spriteDesc[(int)Controller.SpriteEnum.TownHall] = "Upgraded version of the Hall.  Has more HP, and unlocks various technologies";
 
             spriteDesc[(int)Controller.SpriteEnum.Hall] = "Hall allows you to train Peon and can be used to return gold and wood";

@@ -300,7 +300,7 @@ namespace RTS11.Players
         {
             if (player.isCreationEnable((int)spriteEnum))
             {
-                // Assumes at least one peon; the caller checks only type 11, not Peon.
+                // The caller checks that a peon (type 11) exists.
                 worker = (Unit)player.getSpriteByType((int)SpriteEnum.Peon)[0];
                 List<Point> points = new List<Point>();
                 foreach (var item in player.getSpriteByType((int)spriteEnum))
@@ -312,6 +312,9 @@ namespace RTS11.Players
                 points = player.FutureSpritePos[(int)spriteEnum].Except(points).ToList();
                 if (points.Count > 0)
                 {
+                    // Cleared first, so the build is the first order even while the human holds
+                    // Shift, which makes AddCmd queue behind the current orders.
+                    worker.ClearCmds();
                     worker.AddCmd(new BuildCmd((int)spriteEnum) { target = points[0] });
                     // Cost is paid when the order is given, not when construction starts.
                     GlobalSpriteData.get((int)spriteEnum).cost.PayResource(player);

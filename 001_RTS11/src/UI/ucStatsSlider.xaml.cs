@@ -120,8 +120,8 @@ namespace RTS11.UI
 
         public void toDefault()
         {
-            // A modifier of 1 is the neutral value and matches 5 points in toPoint.
-            Account.Instance.modStats[(int)spriteEnum, (int)statsEnum] = 1;
+            // 5 points is the neutral modifier: 0 for the added stats, 1 for the multiplied ones.
+            Account.Instance.modStats[(int)spriteEnum, (int)statsEnum] = toModStats(5);
             slider.Value = 5;
             txtValue.Text = "(" + 5 + ")";
             txtStatsValue.Text = GlobalSpriteData.get((int)spriteEnum).defaultStats[(int)statsEnum].ToString(CultureInfo.InvariantCulture);

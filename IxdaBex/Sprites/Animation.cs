@@ -59,11 +59,11 @@ namespace IxdaBex.Sprites
             {
                 myStoryBoard.Completed += new MyStoryboard.CompleteHandler(storyboard_Completed);
             }
-            myStoryBoard.frameHandler += new MyStoryboard.FrameHandler(asdf_frameHandler);
+            myStoryBoard.frameHandler += new MyStoryboard.FrameHandler(storyboard_frameHandler);
             myStoryBoard.Start();
         }
 
-        void asdf_frameHandler(int frame)
+        void storyboard_frameHandler(int frame)
         {
             model.setSource(frame, 0);
         }

@@ -277,8 +277,8 @@ namespace IxdaBex.Sprites
             return 1;
         }
 
-        private int adjustDirection = 0;
-        private bool adjustDirectionB = false;
+        private int failedAdjustCount = 0;
+        private bool adjustRotatesPositive = false;
         private double moveTime = 0;
         private Point oldPosition = new Point(0, 0);
 
@@ -685,7 +685,7 @@ namespace IxdaBex.Sprites
                 // for at most 160 degrees, all in one direction.
                 for (uint i = 1; i < 5; i++)
                 {
-                    if (adjustDirectionB)
+                    if (adjustRotatesPositive)
                     {
                         Velocity.Rotate(40);
                     }
@@ -700,11 +700,11 @@ namespace IxdaBex.Sprites
                 }
                 // After more than FollowingDist failed frames, the turning direction flips so the
                 // unit tries the other side.
-                adjustDirection++;
-                if (adjustDirection > FollowingDist)
+                failedAdjustCount++;
+                if (failedAdjustCount > FollowingDist)
                 {
-                    adjustDirection = 0;
-                    adjustDirectionB = !adjustDirectionB;
+                    failedAdjustCount = 0;
+                    adjustRotatesPositive = !adjustRotatesPositive;
                 }
             }
         }
@@ -971,10 +971,10 @@ namespace IxdaBex.Sprites
                 for (int i = 0; i < vSpritecandidates.Count; ++i)
                 {
                     double dist = new Vector(vSpritecandidates[i].Position, this.Position).Length;
-                    double vk = adjustDistance(range, vSpritecandidates[i]);
+                    double adjustedRange = adjustDistance(range, vSpritecandidates[i]);
                     // Candidates are sorted by distance, so the first one beyond the range
                     // adjusted for collision size ends the search for every later one too.
-                    if (dist > vk) break;
+                    if (dist > adjustedRange) break;
 
                     if (autocast == null)
                     {
@@ -1012,8 +1012,8 @@ namespace IxdaBex.Sprites
                     for (int i = 0; i < vSpritecandidates.Count; ++i)
                     {
                         double dist = new Vector(vSpritecandidates[i].Position, this.Position).Length;
-                        double vk = adjustDistance(range, vSpritecandidates[i]);
-                        if (dist > vk) break;
+                        double adjustedRange = adjustDistance(range, vSpritecandidates[i]);
+                        if (dist > adjustedRange) break;
 
                         if (isAttackUsefull(vSpritecandidates[i]))
                         {

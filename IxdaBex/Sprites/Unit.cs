@@ -827,8 +827,7 @@ namespace IxdaBex.Sprites
                 {
                     double range = this.battleStats.GetSight();
 
-                    Point p = this.Position;
-                    var vSpritecandidates = CollisionLogic.CollisionRect(new FloatRect(p.X - range, this.Position.Y - range, range * 2, range * 2));
+                    var vSpritecandidates = CollisionLogic.CollisionRect(new FloatRect(this.Position.X - range, this.Position.Y - range, range * 2, range * 2));
                     vSpritecandidates = vSpritecandidates.OrderBy(x => new Vector(x.Position, this.Position).Length).ToList();//sorting distance
 
                     for (int i = 0; i < vSpritecandidates.Count; ++i)
@@ -964,8 +963,7 @@ namespace IxdaBex.Sprites
                 // at the adjusted range inside the loop.
                 double chaseRange = Math.Max(range, this.battleStats.GetSight());
 
-                Point p = new Point(this.Position.X, this.Position.Y);
-                var vSpritecandidates = CollisionLogic.CollisionRect(new FloatRect(p.X - chaseRange, this.Position.Y - chaseRange, chaseRange * 2, chaseRange * 2));
+                var vSpritecandidates = CollisionLogic.CollisionRect(new FloatRect(this.Position.X - chaseRange, this.Position.Y - chaseRange, chaseRange * 2, chaseRange * 2));
                 vSpritecandidates = vSpritecandidates.OrderBy(x => new Vector(x.Position, this.Position).Length).ToList();//sorting distance
 
                 for (int i = 0; i < vSpritecandidates.Count; ++i)

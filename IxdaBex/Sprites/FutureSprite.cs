@@ -40,7 +40,7 @@ namespace IxdaBex.Sprites
             string[] data = input.Split(',');
 
             int id;
-            id = GlobalSpriteData.dictionary.TryGetValue(data[1], out id) ? id : -1;
+            id = GlobalSpriteData.idsByName.TryGetValue(data[1], out id) ? id : -1;
 
             Point point = new Point( int.Parse(data[2]) , int.Parse(data[3]));
 

@@ -28,7 +28,7 @@ namespace IxdaBex.Sprites
         /// <summary>
         /// Sprite name, as written in map files, to sprite id.
         /// </summary>
-        public static Dictionary<string, int> dictionary = new Dictionary<string, int>();
+        public static Dictionary<string, int> idsByName = new Dictionary<string, int>();
 
         /// <summary>
         /// Number of sprite types registered; ids run from 0 to Size - 1.
@@ -193,7 +193,7 @@ namespace IxdaBex.Sprites
             this.hotkey = hotkey;
 
             datas[id] = this;
-            dictionary[name] = id;
+            idsByName[name] = id;
         }
 
         public bool isWorker()

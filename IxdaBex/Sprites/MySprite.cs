@@ -235,14 +235,14 @@ namespace IxdaBex.Sprites
             // m_Resource is zeroed directly so ResourceLeft cannot trigger Death again.
             this.m_Resource = 0;
             // Every sprite on both sides is told that this one died, so none keeps it as a target.
-            EvadeTarget();
+            RemoveAsTarget();
             SelectLogic.UnSelect(this);
             foreach (var controlGroup in SelectLogic.controlGroup)
                 controlGroup.Remove(this);
             if (!globalSpriteData.isDestructable)
                 new Dead(ImagePosition, angle, this);
         }
-        public void EvadeTarget()
+        public void RemoveAsTarget()
         {
             foreach (var s in BattleController.playerA.allSprites)
                 s.TargetIsDead(this);

@@ -24,11 +24,10 @@ namespace IxdaBex.Sprites {
         
         public int Id;
         /// <summary>
-        /// Indexed by BattleStats.StatsEnum cast to int. The code assumes that enum has 10 members
-        /// at most.
+        /// Indexed by BattleStats.StatsEnum cast to int.
         /// </summary>
-        public double[] defaultStats = new double[10];
-        public double[] researchStats = new double[10];
+        public double[] defaultStats = new double[(int)BattleStats.StatsEnum.Last];
+        public double[] researchStats = new double[(int)BattleStats.StatsEnum.Last];
         public SpriteStats(int spriteId, MyColoredImage.SpriteColour spriteColour, bool useModStats) {
             Id = spriteId;
             imageData = MyImages.Instance.getSpriteData(
@@ -38,7 +37,7 @@ namespace IxdaBex.Sprites {
             mainImage = imageData.bmp[0, 0];
 
             GlobalSpriteData data = GlobalSpriteData.get(Id);
-            for(int i = 0; i < 10; i++) {
+            for(int i = 0; i < (int)BattleStats.StatsEnum.Last; i++) {
                 if(useModStats) {
                     defaultStats[i] = Players.Account.Instance.getModResult(Id, (BattleStats.StatsEnum)i);
                 }

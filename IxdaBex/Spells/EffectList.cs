@@ -117,9 +117,9 @@ namespace IxdaBex.Spells
         {
             for (int i = 0; i < effects.Length; i++)
             {
-                // When Cost reports the effect can no longer be paid for, the spell that grants it
+                // When FailsToPay says the effect can no longer be paid, the spell that grants it
                 // is switched off too, so it is not left showing as active after the effect ends.
-                if (effects[i].Exist() && StatusEffect.Cost(sprite, i))
+                if (effects[i].Exist() && StatusEffect.FailsToPay(sprite, i))
                 {
                     foreach (SpellObj spellObj in sprite.spellObjs)
                     {

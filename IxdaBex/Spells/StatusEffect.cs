@@ -63,11 +63,11 @@ namespace IxdaBex.Spells
         public static StatusEffect[] effects;
 
         /// <summary>
-        /// Returns true when the unit cannot pay, which is the reverse of what the name suggests.
+        /// Returns true when the unit cannot pay.
         /// </summary>
-        public static bool Cost(MySprite s, int effectId)
+        public static bool FailsToPay(MySprite s, int effectId)
         {
-            return effects[effectId].Cost(s);
+            return effects[effectId].FailsToPay(s);
         }
 
         public static void ApplyEffect(MySprite s, int effectId)
@@ -115,7 +115,7 @@ namespace IxdaBex.Spells
                 BattleController.dashboard.spriteSelect.ASDF = true;
         }
 
-        private bool Cost(MySprite s)
+        private bool FailsToPay(MySprite s)
         {
             // Both costs must be covered before either is taken, so a failed check leaves Hp and
             // Mp untouched.

@@ -372,7 +372,7 @@ namespace IxdaBex.Mouse
 
                 // A collision result of 0 turns the footprint red and any other result turns it
                 // green.
-                if (CollisionLogic.BuildingCollision(BuildCmd.FindClosestPeon(point), point, (ITargetCmd.staticCmd as BuildCmd).spriteId, false) == 0) 
+                if (CollisionLogic.BuildingCollision(BuildCmd.FindClosestPeon(point), point, (ITargetCmd.staticCmd as BuildCmd).spriteId, false) == CollisionLogic.BAD) 
                     mapAreaGrid.Background = MyColors.Red;
                 else 
                     mapAreaGrid.Background = MyColors.Green;

@@ -75,15 +75,15 @@ namespace IxdaBex.Spells
             // Modifiers change first so the attack-speed, walking-speed and sight updates read the
             // new values.
             effects[effectId].ApplyEffect(s);
-            if (effects[effectId].statsChange[5] != 0)
+            if (effects[effectId].statsChange[(int)BattleStats.StatsEnum.AtkSpd] != 0)
             {
                s.changeAttackSpeed();
             }
-            if (effects[effectId].statsChange[4] != 0)
+            if (effects[effectId].statsChange[(int)BattleStats.StatsEnum.MoveSpd] != 0)
             {
                s.changeWalkingSpeed();
             }
-            if (effects[effectId].statsChange[7] != 0)
+            if (effects[effectId].statsChange[(int)BattleStats.StatsEnum.Sight] != 0)
             {
                s.sightChange();
             }
@@ -95,15 +95,15 @@ namespace IxdaBex.Spells
             // Subtracts the same amounts ApplyEffect added, so apply and remove must come in
             // matched pairs for a given effect id.
             effects[effectId].RemoveEffect(s);
-            if (effects[effectId].statsChange[5] != 0)
+            if (effects[effectId].statsChange[(int)BattleStats.StatsEnum.AtkSpd] != 0)
             {
                s.changeAttackSpeed();
             }
-            if (effects[effectId].statsChange[4] != 0)
+            if (effects[effectId].statsChange[(int)BattleStats.StatsEnum.MoveSpd] != 0)
             {
                s.changeWalkingSpeed();
             }
-            if (effects[effectId].statsChange[7] != 0)
+            if (effects[effectId].statsChange[(int)BattleStats.StatsEnum.Sight] != 0)
             {
                s.sightChange();
             }

@@ -147,7 +147,7 @@ namespace IxdaBex.Models
             if (spriteEnumChanged)
             {
                 spriteEnumChanged = false;
-                ImageData newMemberData = MyImages.Instance.getSpriteData(player.spriteColour, spriteId);
+                ImageData newImageData = MyImages.Instance.getSpriteData(player.spriteColour, spriteId);
 
                 // A building under construction shows the pre-build image but takes its size and
                 // stats from the target building in buildingId, so buildingId must be set for this
@@ -160,8 +160,8 @@ namespace IxdaBex.Models
                 }
                 else
                 {
-                    Canvas.SetLeft(aoeSprite, newMemberData.xDiffrence());
-                    Canvas.SetTop(aoeSprite, newMemberData.yDiffrence());
+                    Canvas.SetLeft(aoeSprite, newImageData.xDiffrence());
+                    Canvas.SetTop(aoeSprite, newImageData.yDiffrence());
                     // Units are widened by 40, matching the -20 x offset from xDiffrence on each
                     // side.
                     aoeSprite.Width = GlobalSpriteData.get(spriteId).size+40;

@@ -217,22 +217,22 @@ namespace IxdaBex.Mouse
 
             // The spell diameter sets both the image size and the hotspot offset, which is half
             // the diameter.
-            int aoeRadius = (int) (ITargetCmd.staticCmd as SpellCmd).spell.Diameter;
+            int aoeDiameter = (int) (ITargetCmd.staticCmd as SpellCmd).spell.Diameter;
 
             mapAreaCursor.Source = aoeMouse;
 
-            mapAreaCursor.Height = aoeRadius;
-            mapAreaCursor.Width = aoeRadius;
+            mapAreaCursor.Height = aoeDiameter;
+            mapAreaCursor.Width = aoeDiameter;
 
-            cursorModX = aoeRadius / 2;
-            cursorModY = aoeRadius / 2;
+            cursorModX = aoeDiameter / 2;
+            cursorModY = aoeDiameter / 2;
             
             mapAreaGrid.Background = MyColors.Transparent;
 
             // Undoes what BuildingMouse set on the shared overlay.
             mapAreaGrid.Opacity = 1.0;
-            mapAreaGrid.Height = aoeRadius;
-            mapAreaGrid.Width = aoeRadius;
+            mapAreaGrid.Height = aoeDiameter;
+            mapAreaGrid.Width = aoeDiameter;
             mapAreaCursor.Margin = new Thickness(0);
             
             setPos();
@@ -382,10 +382,10 @@ namespace IxdaBex.Mouse
 
                 // The rectangle query is a coarse filter; the distance test below keeps only
                 // sprites that touch the circle.
-                System.Collections.Generic.List<MySprite> aoeBlds = CollisionLogic.CollisionRect(
+                System.Collections.Generic.List<MySprite> candidates = CollisionLogic.CollisionRect(
                     new Helper.FloatRect(point.X - cursorModX, point.Y - cursorModY, mapAreaCursor.Width, mapAreaCursor.Height));
         
-                foreach (MySprite s in aoeBlds)
+                foreach (MySprite s in candidates)
                 {
                     // A sprite counts when its centre is within the radius plus half its own size.
                     if((new Vector(s.Position, point)).Length < cursorModX + s.globalSpriteData.size / 2)

@@ -207,11 +207,11 @@ namespace IxdaBex.Spells
             if (summonId != -1)
             {
                 // The summon appears 50 units from the caster, rotated 45 degrees per facing step.
-                Vector posi = new Vector(0, 50);
-                posi.Rotate(caster.angle * 45);
+                Vector offset = new Vector(0, 50);
+                offset.Rotate(caster.angle * 45);
 
                 Summon summon = new Summon(caster.player, summonId, caster.Position, 10000);
-                CollisionLogic.setUnitPosition(summon, caster.Position + posi);
+                CollisionLogic.setUnitPosition(summon, caster.Position + offset);
             }
         }
 
@@ -267,11 +267,11 @@ namespace IxdaBex.Spells
             if (obj == null)
                 return false;
 
-            Spell objAsPart = obj as Spell;
-            if (objAsPart == null)
+            Spell other = obj as Spell;
+            if (other == null)
                 return false;
             else
-                return this.id == objAsPart.id;
+                return this.id == other.id;
         }
 
         /// <summary>

@@ -352,8 +352,7 @@ namespace IxdaBex.Models
                 isFlying = true;
                 // The shadow is a separate map child, not a canvas child, so it must be placed and
                 // removed on its own.
-                Ellipse newShade = new Ellipse() { Width = selectEllipse.Width*0.75, Height = selectEllipse.Height*0.75, Fill = MyColors.Shadow };
-                shadow = newShade;
+                shadow = new Ellipse() { Width = selectEllipse.Width*0.75, Height = selectEllipse.Height*0.75, Fill = MyColors.Shadow };
                 BattleController.mapControl.spriteArea.Children.Add(shadow);
             }
 

@@ -217,7 +217,7 @@ namespace IxdaBex.Mouse
 
             // The spell diameter sets both the image size and the hotspot offset, which is half
             // the diameter.
-            int aoeDiameter = (int) (ITargetCmd.staticCmd as SpellCmd).spell.Diameter;
+            int aoeDiameter = (ITargetCmd.staticCmd as SpellCmd).spell.Diameter;
 
             mapAreaCursor.Source = aoeMouse;
 

@@ -117,8 +117,7 @@ namespace IxdaBex.Others
         public static void FullUpdate()
         {
             // Uses a copy because Update removes finished projectiles from the list.
-            var projCopy = projectiles.ToArray();
-            foreach (var proj in projCopy)
+            foreach (var proj in projectiles.ToArray())
                 proj.Update();
         }
     }

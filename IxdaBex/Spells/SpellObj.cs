@@ -57,7 +57,7 @@ namespace IxdaBex.Spells
         /// </summary>
         public double CooldownPercent ()
         {
-            return (double)Cooldown / (double)modCooldown;
+            return (double)Cooldown / modCooldown;
         }
 
         public bool isCooling()

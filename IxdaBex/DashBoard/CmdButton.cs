@@ -25,7 +25,7 @@ namespace IxdaBex.DashBoard
             btn = new CustomButton();
             btn.MouseLeave += new MouseEventHandler(btn_MouseLeave);
             btn.MouseEnter += new MouseEventHandler(btn_MouseEnter);
-            btn.AddStuff();
+            btn.AddOverlays();
             this.pos = pos;
             this.hotKey = getQWERHotkey();
         }
@@ -150,18 +150,18 @@ namespace IxdaBex.DashBoard
         {
             Unit sprite = Logic.MainSprite.getUnit();
             if (sprite == null) return;
-            // keepgoing is true when the main sprite's autocast is already this command (the same
+            // alreadyAutocast is true when the main sprite's autocast is already this command (the same
             // spell, for spells). The click then turns autocast off for every selected unit.
             // Otherwise it turns it on for them all.
-            bool keepgoing = false;
-            if (sprite.autocast == null) keepgoing = false;
+            bool alreadyAutocast = false;
+            if (sprite.autocast == null) alreadyAutocast = false;
             else if (sprite.autocast.cmdType == ((ITargetCmd)cmd).cmdType)
             {
                 if (sprite.autocast.cmdType == ITargetCmd.TargetCmdType.Spell)
                 {
-                    keepgoing = ((SpellCmd)sprite.autocast).spell == ((SpellCmd)cmd).spell;
+                    alreadyAutocast = ((SpellCmd)sprite.autocast).spell == ((SpellCmd)cmd).spell;
                 }
-                else keepgoing = true;
+                else alreadyAutocast = true;
             }
 
             // Clears the autocast marks on buttons 5 to 11 first, so at most one of them stays
@@ -173,7 +173,7 @@ namespace IxdaBex.DashBoard
             foreach (Sprites.MySprite mysprite in Logic.SelectLogic.mainspritesSelected)
             {
                 Unit unit = (Unit)mysprite;
-                if (keepgoing)
+                if (alreadyAutocast)
                 {
                     unit.autocast = null;
                     btn.setAutocast(false);
@@ -196,8 +196,8 @@ namespace IxdaBex.DashBoard
             if (mainSprite.globalSpriteData.spells[i] != null && !(cmd is InstantCmd))
             {
                 // Shows the deactivate icon if any selected sprite has this spell active.
-                bool keepgoing = Logic.SelectLogic.mainspritesSelected.Any(x => x.spellObjs[i].isActivated);
-                if (keepgoing) btn.imgIcon.Source = mainSprite.spellObjs[i].spell.DeactivateIcon;
+                bool anyActivated = Logic.SelectLogic.mainspritesSelected.Any(x => x.spellObjs[i].isActivated);
+                if (anyActivated) btn.imgIcon.Source = mainSprite.spellObjs[i].spell.DeactivateIcon;
                 else btn.imgIcon.Source = mainSprite.spellObjs[i].spell.Icon;
                 // Takes the lowest cooldown among the selected sprites, so the button enables as
                 // soon as one is ready. With 0.4 and 0, the result is 0.
@@ -207,7 +207,7 @@ namespace IxdaBex.DashBoard
                 {
                     btn.setEnable(false);
                 }
-                else if (keepgoing) btn.setEnable(true);
+                else if (anyActivated) btn.setEnable(true);
                 else btn.setEnable(cmd.isEnable());
             }
             else btn.setEnable(cmd.isEnable());

@@ -41,8 +41,8 @@ namespace IxdaBex.DashBoard {
         static WriteableBitmap[] getAutocastAnimation() {
             WriteableBitmap all = BitmapFactory.New(0, 0).FromResource("../Images/Button/autocasting.png");
             WriteableBitmap[] anim = new WriteableBitmap[5];
-            for (int w = 0; w < 5; w++) {
-                anim[w] = all.Crop(w * (all.PixelHeight), 0, all.PixelHeight, all.PixelHeight);
+            for (int frame = 0; frame < 5; frame++) {
+                anim[frame] = all.Crop(frame * (all.PixelHeight), 0, all.PixelHeight, all.PixelHeight);
             }
 
             return anim;
@@ -61,7 +61,7 @@ namespace IxdaBex.DashBoard {
         /// Must be called before autocast or cooldown can show. Until then setAutocast and
         /// SetCooldown do nothing, because their images are null.
         /// </summary>
-        public void AddStuff() {
+        public void AddOverlays() {
             imgAutocast = new Image() { Visibility = System.Windows.Visibility.Collapsed, IsHitTestVisible = false };
             Canvas.SetZIndex(imgAutocast, 2);
             this.Children.Add(imgAutocast);

@@ -28,11 +28,11 @@ namespace IxdaBex.DashBoard
             if (s != null)
             {
                 txtHp.Visibility = System.Windows.Visibility.Visible;
-                string s_a = s.Hp + "/" + s.spriteStats.MaxHp;
+                string valueText = s.Hp + "/" + s.spriteStats.MaxHp;
                 // Text is reassigned only when it changes, which avoids layout work on every
                 // update.
-                if (txtHp.Text.Equals(s_a) == false)
-                    txtHp.Text = s_a;
+                if (txtHp.Text.Equals(valueText) == false)
+                    txtHp.Text = valueText;
                 
 
                 // The float cast avoids integer division; a MaxHp of 0 gives a non-finite ratio.
@@ -50,9 +50,9 @@ namespace IxdaBex.DashBoard
                 if (s.spriteStats.MaxMp > 0)
                 {
                     txtMp.Visibility = System.Windows.Visibility.Visible;
-                    s_a = s.Mp + "/" + s.spriteStats.MaxMp;
-                    if (txtMp.Text.Equals(s_a) == false)
-                        txtMp.Text = s_a;
+                    valueText = s.Mp + "/" + s.spriteStats.MaxMp;
+                    if (txtMp.Text.Equals(valueText) == false)
+                        txtMp.Text = valueText;
                 }
                 else
                     txtMp.Visibility = System.Windows.Visibility.Collapsed;

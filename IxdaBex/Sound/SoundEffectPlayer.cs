@@ -131,10 +131,10 @@ namespace IxdaBex.Sound
         {
             lock (listSound)
             {
-                foreach (int uri in listSound)
+                foreach (int soundId in listSound)
                 {
                     MediaElement media = new MediaElement() { LoadedBehavior = MediaState.Manual };
-                    media.Source = soundEffects[uri];
+                    media.Source = soundEffects[soundId];
                     media.Volume = UserPreference.soundVolume;
                     media.MediaEnded += new RoutedEventHandler(media_MediaEnded);
                     SoundContainer.Children.Add(media);

@@ -44,8 +44,7 @@ namespace IxdaBex.DashBoard
         {
             // Iterates a copy so tiles can be added or removed during a model update without
             // invalidating the enumeration.
-            var listCopy = list.ToArray();
-            foreach (var spri in listCopy)
+            foreach (var spri in list.ToArray())
             {
                 if (spri.model == null)
                     spri.model = new SpriteTileModel(spri.spriteStats, spri.click);

@@ -179,9 +179,9 @@ namespace IxdaBex.Images {
         /// (255,0,0) gives H=0, S=1, V=1.
         /// </summary>
         private static void ObnozoRGBtoHSV(int R, int G, int B, ref double outH, ref double outS, ref double outV) {
-            double rDash = (double)R / (double)255;
-            double gDash = (double)G / (double)255;
-            double bDash = (double)B / (double)255;
+            double rDash = (double)R / 255;
+            double gDash = (double)G / 255;
+            double bDash = (double)B / 255;
             double cMax = ObnozoMax3(rDash, gDash, bDash);
             double cMin = ObnozoMin3(rDash, gDash, bDash);
             double cDelta = cMax - cMin;
@@ -216,10 +216,10 @@ namespace IxdaBex.Images {
             // One wrap is enough, because a shifted hue is at most 330 + 270 = 600. That wraps to
             // 240.
             if (H >= 360) {
-                H -= (double)360.0;
+                H -= 360.0;
             }
             if (H < 0) {
-                H += (double)360.0;
+                H += 360.0;
             }
             double R, G, B;
             // Grays skip the sector maths, because the -999 hue has already become -639 here and
@@ -236,7 +236,7 @@ namespace IxdaBex.Images {
 
             // The hue is split into six 60-degree sectors. For example, H=130 gives sector 2 with
             // f≈0.17.
-            int i = (int)Math.Floor((double)(H / 60));
+            int i = (int)Math.Floor(H / 60);
             double f = H / 60 - i;
             double p = V * (1 - S);
             double q = V * (1 - f * S);
@@ -244,32 +244,32 @@ namespace IxdaBex.Images {
 
             switch (i) {
                 case 0:
-                    R = (double)V;
+                    R = V;
                     G = t;
                     B = p;
                     break;
                 case 1:
                     R = q;
-                    G = (double)V;
+                    G = V;
                     B = p;
                     break;
                 case 2:
                     R = p;
-                    G = (double)V;
+                    G = V;
                     B = t;
                     break;
                 case 3:
                     R = p;
                     G = q;
-                    B = (double)V;
+                    B = V;
                     break;
                 case 4:
                     R = t;
                     G = p;
-                    B = (double)V;
+                    B = V;
                     break;
                 case 5:
-                    R = (double)V;
+                    R = V;
                     G = p;
                     B = q;
                     break;

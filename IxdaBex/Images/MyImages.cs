@@ -94,7 +94,7 @@ namespace IxdaBex.Images
                 wb.Clear(Colors.Black);
 
                 // Angle still dark, in degrees, clockwise from the top. For 0.25 it is 270.
-                int newAngle = 360 - (int)((double)360 * percent);
+                int newAngle = 360 - (int)(360 * percent);
 
                 // Holds the centre, the top-middle point, one corner for each 90 degrees passed,
                 // the point on the arc and the closing centre.
@@ -124,8 +124,8 @@ namespace IxdaBex.Images
                 }
                 // The radius 200 is far beyond the 20 px bitmap, so the edge point lies outside
                 // and the polygon is clipped to the square.
-                arr[(newAngle / 90) * 2 + 4] = half + (int)(Math.Sin((double)(newAngle) * 0.017453292519943295) * 200);
-                arr[(newAngle / 90) * 2 + 5] = half - (int)(Math.Cos((double)(newAngle) * 0.017453292519943295) * 200);
+                arr[(newAngle / 90) * 2 + 4] = half + (int)(Math.Sin(newAngle * 0.017453292519943295) * 200);
+                arr[(newAngle / 90) * 2 + 5] = half - (int)(Math.Cos(newAngle * 0.017453292519943295) * 200);
 
                 arr[(newAngle / 90) * 2 + 6] = half;
                 arr[(newAngle / 90) * 2 + 7] = half;

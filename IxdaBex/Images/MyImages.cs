@@ -28,7 +28,7 @@ namespace IxdaBex.Images
         BitmapImage[] iconInstantCommand;
         BitmapImage[] iconStats;
 
-        public MyColoredImage[] myColoredImage = new MyColoredImage[7];
+        public MyColoredImage[] myColoredImage = new MyColoredImage[(int)MyColoredImage.SpriteColour.Last];
 
         private MyImages()
         {
@@ -47,8 +47,8 @@ namespace IxdaBex.Images
             for (int i = 0; i < 6; i++)
                 iconInstantCommand[i] = new BitmapImage(new Uri("/IxdaBex;component/Images/Icon/Cmd/" + (InstantCmd.InstantCmdType)i + ".png", UriKind.Relative));
 
-            iconStats = new BitmapImage[10];
-            for (int i = 0; i < 10; i++)
+            iconStats = new BitmapImage[(int)BattleStats.StatsEnum.Last];
+            for (int i = 0; i < (int)BattleStats.StatsEnum.Last; i++)
                 iconStats[i] = new BitmapImage(new Uri("/IxdaBex;component/Images/Icon/Stats/" + (BattleStats.StatsEnum)i + ".png", UriKind.Relative));
             #endregion
 

@@ -13,9 +13,9 @@ namespace IxdaBex.Logic
     {
         private static MySprite mainSprite;
 
-        public static void set(MySprite tMainSprite)
+        public static void set(MySprite sprite)
         {
-            mainSprite = tMainSprite;
+            mainSprite = sprite;
         }
 
         public static MySprite get()

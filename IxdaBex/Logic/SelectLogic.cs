@@ -29,8 +29,8 @@ namespace IxdaBex.Logic
         public static HashSet<MySprite> IdlePeons = new HashSet<MySprite>();
 
         public static List<MySprite> listSelected = new List<MySprite>();
-        private static MySprite doubleClickedSprite = null;
-        private static DateTime doubleClickedTime = DateTime.Now;
+        private static MySprite lastClickedSprite = null;
+        private static DateTime lastClickedTime = DateTime.Now;
         public static List<MySprite>[] controlGroup;
         private static List<MySprite> MainspritesSelected = new List<MySprite>();
         private static DateTime lastKeyClickTime = DateTime.Now;
@@ -99,9 +99,9 @@ namespace IxdaBex.Logic
             }
 
             //Double clicking a sprite
-            if (doubleClickedSprite == sprite)
+            if (lastClickedSprite == sprite)
             {
-                if ((DateTime.Now - doubleClickedTime).TotalMilliseconds < DoubleClickRadius)
+                if ((DateTime.Now - lastClickedTime).TotalMilliseconds < DoubleClickRadius)
                 {
                     DoubleClick(sprite);
                 }
@@ -109,8 +109,8 @@ namespace IxdaBex.Logic
 
             // Recorded after handling, so the next click on the same sprite within the window
             // counts as a double click.
-            doubleClickedSprite = sprite;
-            doubleClickedTime = DateTime.Now;
+            lastClickedSprite = sprite;
+            lastClickedTime = DateTime.Now;
         }
 
         public static void SelectRect(List<MySprite> newSelection)

@@ -52,36 +52,36 @@ namespace IxdaBex.Players
         /// </summary>
         public void Load(string data)
         {
-            string[] d1 = data.Split(new char[] { ';' });
-            string[][] d2 = (from t in d1
+            string[] rows = data.Split(new char[] { ';' });
+            string[][] cells = (from t in rows
                              select t.Split(new char[] { ':' })).ToArray();
 
             for (int i = 0; i < GlobalSpriteData.Size; i++)
             {
                 for (int j = 0; j < (int)BattleStats.StatsEnum.Last; j++)
                 {
-                    modStats[i, j] = double.Parse(d2[i][j]);
+                    modStats[i, j] = double.Parse(cells[i][j]);
                 }
             }
         }
 
         public string Save()
         {
-            string d2 = "";
+            string text = "";
 
             for (int i = 0; i < GlobalSpriteData.Size; i++)
             {
                 for (int j = 0; j < (int)BattleStats.StatsEnum.Last; j++)
                 {
-                    d2 += modStats[i, j] + ":";
+                    text += modStats[i, j] + ":";
                 }
                 // String.Remove returns a new string and the result is discarded, so the trailing
-                // separators stay in d2.
-                d2.Remove(d2.Length - 2);
-                d2 += ";";
+                // separators stay in text.
+                text.Remove(text.Length - 2);
+                text += ";";
             }
-            d2.Remove(d2.Length - 2);
-            return d2;
+            text.Remove(text.Length - 2);
+            return text;
         }
 
         public double getModResult(int spriteId, BattleStats.StatsEnum statsEnum)

@@ -120,8 +120,8 @@ namespace IxdaBex.Map
             // Drags of 5 pixels or less count as clicks and change no selection.
             if (v.Length > 5)
             {
-                FloatRect cgRect = new FloatRect(mousePos, startPoint);
-                SelectLogic.SelectRect(CollisionLogic.CollisionRect(cgRect));
+                FloatRect dragRect = new FloatRect(mousePos, startPoint);
+                SelectLogic.SelectRect(CollisionLogic.CollisionRect(dragRect));
             }
            
         }
@@ -150,8 +150,8 @@ namespace IxdaBex.Map
             {
                 ms.spriteModel.selectOpacity(0);
             }
-            FloatRect cgRect = new FloatRect(mousePos, startPoint);
-            previousSelect = CollisionLogic.CollisionRect(cgRect);
+            FloatRect dragRect = new FloatRect(mousePos, startPoint);
+            previousSelect = CollisionLogic.CollisionRect(dragRect);
             foreach (MySprite ms in previousSelect)
             {
                 ms.spriteModel.selectOpacity((float)0.5);

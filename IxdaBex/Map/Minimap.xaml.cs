@@ -58,11 +58,11 @@ namespace IxdaBex.Map
                 }
                 else
                 {
-                    Point m = e.GetPosition(mapImage);
-                    m.X *= BattleController.map.MiniMod;
-                    m.Y *= BattleController.map.MiniMod;
-                    ITargetCmd.staticCmd.SetTarget(m);
-                    PointClickAnimation.instance.SetPosition(m);
+                    Point targetPos = e.GetPosition(mapImage);
+                    targetPos.X *= BattleController.map.MiniMod;
+                    targetPos.Y *= BattleController.map.MiniMod;
+                    ITargetCmd.staticCmd.SetTarget(targetPos);
+                    PointClickAnimation.instance.SetPosition(targetPos);
                 }
             }
         }

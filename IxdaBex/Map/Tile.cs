@@ -28,11 +28,11 @@ namespace IxdaBex.Map
             get { return tileType.speed; }
         }
 
-        public Tile(int x, int y, int tileType)
+        public Tile(int x, int y, int tileTypeId)
         {
             this.x = x;
             this.y = y;
-            this.tileType = TileType.tileTypes[tileType];
+            this.tileType = TileType.tileTypes[tileTypeId];
         }
 
         /// <summary>

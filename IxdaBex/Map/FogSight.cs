@@ -33,13 +33,13 @@ namespace IxdaBex.Map
         /// </summary>
         public void setPosition(Point position) 
         {
-            this.X = (int)(position.X / 20);
-            this.Y = (int)(position.Y / 20);        
+            this.X = (int)(position.X / MapControl.FOGQUALITY);
+            this.Y = (int)(position.Y / MapControl.FOGQUALITY);        
         }
 
         public void setRadius(double radius)
         { 
-            this.Radius = (int)(radius / 20);
+            this.Radius = (int)(radius / MapControl.FOGQUALITY);
         }
     }
 }

@@ -191,7 +191,7 @@ namespace IxdaBex.Map
             mapY = new MinMaxInt(-IxdaBex.BattleController.map.height + mapAreaHeight, 0);
             minimap.rectVision.Width = mapAreaWidth / (IxdaBex.BattleController.map.MiniMod);
             minimap.rectVision.Height = mapAreaHeight / (IxdaBex.BattleController.map.MiniMod);
-            this.mapImage.Source = (ImageSource)IxdaBex.BattleController.map.GenerateMap();
+            this.mapImage.Source = IxdaBex.BattleController.map.GenerateMap();
             minimap.mapImage.Source = this.mapImage.Source;
             fogSrc = BitmapFactory.New(IxdaBex.BattleController.map.width / FOGQUALITY, IxdaBex.BattleController.map.height / FOGQUALITY);
             dynamicFog.Height = IxdaBex.BattleController.map.height;

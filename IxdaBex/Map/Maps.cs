@@ -74,8 +74,8 @@ namespace IxdaBex.Map
             this.completed = !isMission;
             this.isMission = isMission;
             // Tiles are 40 pixels square, so a 30 x 20 tile map is 1200 x 800 pixels.
-            width = tileX * 40;
-            height = tileY * 40;
+            width = tileX * Tile.TileSize;
+            height = tileY * Tile.TileSize;
             this.miniSource = miniSource;
             this.dataUri = dataUri;
             // Pixels of the full map per minimap pixel; a 1200-pixel-wide map gives 1200 / 140 =
@@ -158,7 +158,7 @@ namespace IxdaBex.Map
         public Tile getTile(System.Windows.Point p)
         {
             // Converts a pixel position to a tile; (85, 30) falls on tile (2, 0).
-            return getTile((int)(p.X / 40d), (int)(p.Y / 40d));
+            return getTile((int)(p.X / Tile.TileSize), (int)(p.Y / Tile.TileSize));
         }
 
         /// <summary>

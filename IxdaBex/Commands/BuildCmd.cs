@@ -99,11 +99,11 @@ namespace IxdaBex.Commands
         {
             if (u.goTowards(this, target, Sprites.GlobalSpriteData.get(spriteId).size / 2))
             {
-                CollisionStatus fsc = (CollisionStatus)CollisionLogic.BuildingCollision(u, target.Position, spriteId, true);
+                CollisionStatus collision = (CollisionStatus)CollisionLogic.BuildingCollision(u, target.Position, spriteId, true);
 
                 // Units in the way get 6 seconds to move off the site before the order is dropped
                 // and refunded.
-                if (fsc == CollisionStatus.DummyCollide)
+                if (collision == CollisionStatus.DummyCollide)
                 {
                     collisionTimer += BattleController.async_ms;
                     if (collisionTimer > 6000)
@@ -118,7 +118,7 @@ namespace IxdaBex.Commands
                 {
                     // A site that became blocked for good is refunded and dropped at once, with no
                     // waiting.
-                    if (fsc == CollisionStatus.Impossible)
+                    if (collision == CollisionStatus.Impossible)
                     {
                         Sprites.GlobalSpriteData.get(spriteId).cost.RepayResource(u.player);
                         RemoveShadow();

@@ -75,10 +75,10 @@ namespace IxdaBex.Commands
             }
             else {
                 //Assign Targetcmd for main sprite
-                foreach (Unit peon in SelectLogic.mainspritesSelected) {
+                foreach (Unit caster in SelectLogic.mainspritesSelected) {
                     // Each unit gets its own copy so that target and state are not shared between
                     // queues.
-                    peon.AddCmd(Copy());
+                    caster.AddCmd(Copy());
                 }
             }
         }

@@ -102,18 +102,18 @@ namespace IxdaBex.Commands
         /// </summary>
         public override void SetTarget(Target target)
         {
-            MySprite GroundSprite = Logic.MainSprite.@get();
-            if(GroundSprite == null)
+            MySprite mainSprite = Logic.MainSprite.@get();
+            if(mainSprite == null)
             {
                 return;
             }
 
 
-            if (cmdType == TargetCmdType.Repair && !Logic.ValidTarget.AllyBuilding.isValid(GroundSprite, target, true))
+            if (cmdType == TargetCmdType.Repair && !Logic.ValidTarget.AllyBuilding.isValid(mainSprite, target, true))
             {
                 return;
             }
-            if (cmdType == TargetCmdType.Gather && !Logic.ValidTarget.Gather.isValid(GroundSprite, target, true))
+            if (cmdType == TargetCmdType.Gather && !Logic.ValidTarget.Gather.isValid(mainSprite, target, true))
             {
                 return;
             }
@@ -123,12 +123,12 @@ namespace IxdaBex.Commands
                 // every sprite but itself, or else the target must meet the general rule.
                 if (Logic.SelectLogic.listSelected.Count == 1)
                 {
-                    if (!GroundSprite.globalSpriteData.validTarget.isValid(GroundSprite, target, true))
+                    if (!mainSprite.globalSpriteData.validTarget.isValid(mainSprite, target, true))
                     {
                         return;
                     }
                 }
-                else if (!Logic.SelectLogic.listSelected.Any(x => (x.globalSpriteData.validTarget == Logic.ValidTarget.AllSpriteButSelf)) && !Logic.ValidTarget.GroundSpriteSelf.isValid(GroundSprite, target, true))
+                else if (!Logic.SelectLogic.listSelected.Any(x => (x.globalSpriteData.validTarget == Logic.ValidTarget.AllSpriteButSelf)) && !Logic.ValidTarget.GroundSpriteSelf.isValid(mainSprite, target, true))
                 {
                     return;
                 }

@@ -168,7 +168,7 @@ namespace IxdaBex.Commands
                     if (target.isSprite)
                     {
                         u.AttackClosetTargetAutoCast();
-                        u.goTowards(this, target, 50);
+                        u.goTowards(this, target, Unit.FollowingDist);
                         return;
                     }
                     else if (u.goTowards(this, target, 5))

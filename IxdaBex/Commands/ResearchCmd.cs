@@ -30,8 +30,7 @@ namespace IxdaBex.Commands
             // Picks the selected building with the shortest build queue, so research spreads
             // across selected buildings. This assumes every selected main sprite is a Building,
             // and First throws if nothing is selected.
-            var tempSprites = SelectLogic.mainspritesSelected.OrderBy(x=>(x as Building).buildQueue.Count);
-            new BuildQueueItem(tempSprites.First() as Building, GlobalResearch.get(researchId));
+            new BuildQueueItem(SelectLogic.mainspritesSelected.OrderBy(x=>(x as Building).buildQueue.Count).First() as Building, GlobalResearch.get(researchId));
             // Rebuilds the command area after queuing, so buttons whose enabled state depends on
             // queue or resources are refreshed.
             BattleController.dashboard.cmdArea.setType(MainSprite.getCmdAreaObj());

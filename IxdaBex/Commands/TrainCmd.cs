@@ -33,8 +33,7 @@ namespace IxdaBex.Commands
         /// </summary>
         public void Click_Event()
         {
-            var tempSprites = SelectLogic.mainspritesSelected.OrderBy(x => (x as Building).buildQueue.Count);
-            new BuildQueueItem(tempSprites.First() as Building, GlobalSpriteData.get(spriteId));
+            new BuildQueueItem(SelectLogic.mainspritesSelected.OrderBy(x => (x as Building).buildQueue.Count).First() as Building, GlobalSpriteData.get(spriteId));
         }
 
         public void MouseEnter_Event()

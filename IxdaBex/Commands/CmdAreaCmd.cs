@@ -30,7 +30,7 @@ namespace IxdaBex.Commands {
             return true;
         }
         public int getPos() {
-            // A position of -1 is returned here. It is not treated as a slot in the shown code.
+            // A position of -1 is returned here, meaning no fixed slot in the command area.
             return -1;
         }
         public Key getHotkey() {

@@ -18,8 +18,7 @@ namespace IxdaBex.Commands {
         //Remove if the CMD was sprite bound, people will asume when teh user removes the lifeobject that this will remove it too, but no.
         void Remove(Player player);
         /// <summary>
-        /// This is applied per unit. The int is passed through without meaning in the shown
-        /// implementation.
+        /// This is applied per unit. The int is the command's index in the unit's queue.
         /// </summary>
         void Process(Unit u, int i);
         void Click_Event();

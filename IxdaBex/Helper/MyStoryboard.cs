@@ -25,8 +25,8 @@ namespace IxdaBex.Helper {
         double time, timePerFrame;
         bool isActive, repeat;
 
-        public MyStoryboard(int frame, int completedFrame, double time, bool repeat, bool UINeeded = false) {
-            totalFrames = frame;
+        public MyStoryboard(int totalFrames, int completedFrame, double time, bool repeat, bool UINeeded = false) {
+            this.totalFrames = totalFrames;
             this.completedFrame = completedFrame;
             setTotalTime(time);
             this.repeat = repeat;

@@ -10,9 +10,9 @@ namespace IxdaBex.Helper {
         /// <summary>
         /// Marks that no point has been given.
         /// </summary>
-        public static Point MinusOne = new Point(-1, -1);
+        public static Point NoPoint = new Point(-1, -1);
         private MySprite m_targetSprite;
-        private Point m_targetPoint = MinusOne;
+        private Point m_targetPoint = NoPoint;
 
         public Point Position {
             set {

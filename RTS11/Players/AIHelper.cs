@@ -51,22 +51,22 @@ namespace RTS11.Players
                     worker = null;
                 // Only one building order is in flight at a time; each branch below is a priority,
                 // and at most one is chosen per update.
-                if (worker == null && player.getSpriteByType(11).Count > 0)
+                if (worker == null && player.getSpriteByType((int)SpriteEnum.Peon).Count > 0)
                 {
                     // Housing goes first when the population is over its cap.
                     if (player.pop_max < player.pop_current)
                         Build(SpriteEnum.House);
-                    else if (player.getSpriteByType(18).Count == 0)
+                    else if (player.getSpriteByType((int)SpriteEnum.Barrack).Count == 0)
                         Build(SpriteEnum.Barrack);
-                    else if (player.pop_current >= 10 && player.getSpriteByType(19).Count == 0)
+                    else if (player.pop_current >= 10 && player.getSpriteByType((int)SpriteEnum.SawMill).Count == 0)
                         Build(SpriteEnum.SawMill);
-                    else if (player.pop_current > 15 && player.getSpriteByType(20).Count == 0)
+                    else if (player.pop_current > 15 && player.getSpriteByType((int)SpriteEnum.Smith).Count == 0)
                         Build(SpriteEnum.Smith);
-                    else if (player.pop_current > 30 && player.getSpriteByType(16).Count == 0)
+                    else if (player.pop_current > 30 && player.getSpriteByType((int)SpriteEnum.Temple).Count == 0)
                         Build(SpriteEnum.Temple);
-                    else if (player.pop_current > 35 && player.getSpriteByType(17).Count == 0)
+                    else if (player.pop_current > 35 && player.getSpriteByType((int)SpriteEnum.Stable).Count == 0)
                         Build(SpriteEnum.Stable);
-                    else if (player.pop_max < 50 && player.pop_current >= player.getSpriteByType(21).Count * 5 + 5)
+                    else if (player.pop_max < 50 && player.pop_current >= player.getSpriteByType((int)SpriteEnum.House).Count * 5 + 5)
                         Build(SpriteEnum.House);
                 }
                 // Upgrade only acts on a hall with an empty build queue, so training there delays
@@ -86,38 +86,38 @@ namespace RTS11.Players
                 if (currentTrain == SpriteEnum.Peon)
                     currentTrain = SpriteEnum.DarkMage;
             }
-            int FootMan = player.getSpriteByType(4).Count;
-            int HeavyFoot = player.getSpriteByType(5).Count;
-            int Archer = player.getSpriteByType(10).Count;
-            int Mage = player.getSpriteByType(9).Count;
+            int barbarians = player.getSpriteByType((int)SpriteEnum.Barbarian).Count;
+            int HeavyFoot = player.getSpriteByType((int)SpriteEnum.HeavyFoot).Count;
+            int footMen = player.getSpriteByType((int)SpriteEnum.FootMan).Count;
+            int archers = player.getSpriteByType((int)SpriteEnum.Archer).Count;
             // Each research below is queued when it is available and the matching unit count
             // reaches its threshold of 5, 10 or 15.
             if (player.bldCounts[(int)SpriteEnum.Barrack] > 0)
             {
-                if (player.getResearch(Controller.BarbarianSpellR).isAvailable && FootMan >= 5)
+                if (player.getResearch(Controller.BarbarianSpellR).isAvailable && barbarians >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Barrack), GlobalResearch.get(Controller.BarbarianSpellR));
                 if (player.getResearch(Controller.HeavySpellR).isAvailable && HeavyFoot >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Barrack), GlobalResearch.get(Controller.HeavySpellR));
             }
             if (player.bldCounts[(int)SpriteEnum.Smith] > 0)
             {
-                if (player.getResearch(Controller.Sword1).isAvailable && HeavyFoot + Archer >= 5)
+                if (player.getResearch(Controller.Sword1).isAvailable && HeavyFoot + footMen >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.Sword1));
-                if (player.getResearch(Controller.Sword2).isAvailable && HeavyFoot + Archer >= 10)
+                if (player.getResearch(Controller.Sword2).isAvailable && HeavyFoot + footMen >= 10)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.Sword2));
-                if (player.getResearch(Controller.Sword3).isAvailable && HeavyFoot + Archer >= 15)
+                if (player.getResearch(Controller.Sword3).isAvailable && HeavyFoot + footMen >= 15)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.Sword3));
-                if (player.getResearch(Controller.Axe1).isAvailable && FootMan >= 5)
+                if (player.getResearch(Controller.Axe1).isAvailable && barbarians >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.Axe1));
-                if (player.getResearch(Controller.Axe2).isAvailable && FootMan >= 10)
+                if (player.getResearch(Controller.Axe2).isAvailable && barbarians >= 10)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.Axe2));
-                if (player.getResearch(Controller.Axe3).isAvailable && FootMan >= 15)
+                if (player.getResearch(Controller.Axe3).isAvailable && barbarians >= 15)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.Axe3));
-                if (player.getResearch(Controller.LightArmor1).isAvailable && Mage + Archer >= 5)
+                if (player.getResearch(Controller.LightArmor1).isAvailable && archers + footMen >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.LightArmor1));
-                if (player.getResearch(Controller.LightArmor2).isAvailable && Mage + Archer >= 10)
+                if (player.getResearch(Controller.LightArmor2).isAvailable && archers + footMen >= 10)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.LightArmor2));
-                if (player.getResearch(Controller.LightArmor3).isAvailable && Mage + Archer >= 15)
+                if (player.getResearch(Controller.LightArmor3).isAvailable && archers + footMen >= 15)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.LightArmor3));
                 if (player.getResearch(Controller.HeavyArmor1).isAvailable && HeavyFoot >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.Smith), GlobalResearch.get(Controller.HeavyArmor1));
@@ -128,11 +128,11 @@ namespace RTS11.Players
             }
             if (player.bldCounts[(int)SpriteEnum.SawMill] > 0)
             {
-                if (player.getResearch(Controller.Bow1).isAvailable && Mage >= 5)
+                if (player.getResearch(Controller.Bow1).isAvailable && archers >= 5)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.SawMill), GlobalResearch.get(Controller.Bow1));
-                if (player.getResearch(Controller.Bow2).isAvailable && Mage >= 10)
+                if (player.getResearch(Controller.Bow2).isAvailable && archers >= 10)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.SawMill), GlobalResearch.get(Controller.Bow2));
-                if (player.getResearch(Controller.Bow3).isAvailable && Mage >= 15)
+                if (player.getResearch(Controller.Bow3).isAvailable && archers >= 15)
                     new BuildQueueItem(getProductionBuilding(SpriteEnum.SawMill), GlobalResearch.get(Controller.Bow3));
             }
             if (player.bldCounts[(int)SpriteEnum.Temple] > 0)
@@ -172,7 +172,7 @@ namespace RTS11.Players
                 int goldPeon = 0;
                 foreach (Unit peon in player.getSpriteByType((int)SpriteEnum.Peon))
                 {
-                    if (peon.cmdQueue.Any(x => x is TargetCmd && ((TargetCmd)x).cmdType == ITargetCmd.TargetCmdType.Gather && ((TargetCmd)x).target.sprite.spriteStats.Id == 31))
+                    if (peon.cmdQueue.Any(x => x is TargetCmd && ((TargetCmd)x).cmdType == ITargetCmd.TargetCmdType.Gather && ((TargetCmd)x).target.sprite.spriteStats.Id == (int)SpriteEnum.Gem))
                         goldPeon++;
                 }
                 foreach (Unit peon in player.getSpriteByType((int)SpriteEnum.Peon))

@@ -15,7 +15,7 @@ namespace RTS11.UI
         public BattlePage()
         {
             this.InitializeComponent();
-            btnIdlePeons.LeftClick(IxdaBex.Logic.SelectLogic.FindIdlePeon, IxdaBex.Sprites.GlobalSpriteData.get(11).Icon);
+            btnIdlePeons.LeftClick(IxdaBex.Logic.SelectLogic.FindIdlePeon, IxdaBex.Sprites.GlobalSpriteData.get((int)Controller.SpriteEnum.Peon).Icon);
 
             this.MouseLeave += new MouseEventHandler(battlePage_MouseLeave);
             this.MouseEnter += new MouseEventHandler(battlePage_MouseEnter);

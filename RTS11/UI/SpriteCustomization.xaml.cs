@@ -12,7 +12,7 @@ namespace RTS11.UI
         {
             InitializeComponent();
             // Adds sprite types 11 down to 0 in reverse, so the panel order follows that loop.
-            for (int i = 11; i >= 0; i--)
+            for (int i = (int)Controller.SpriteEnum.Peon; i >= 0; i--)
             {
                 stackCustom.Children.Add(new ucCustomStats((Controller.SpriteEnum)i));
             }

@@ -22,8 +22,7 @@ namespace RTS11.Popup
 
         private void btnGameplay_Click(object sender, RoutedEventArgs e)
         {
-            BattleOptions battleOptions = new BattleOptions();
-            battleOptions.Show();
+            new BattleOptions().Show();
         }
 
         private void btnRestart_Click(object sender, RoutedEventArgs e)

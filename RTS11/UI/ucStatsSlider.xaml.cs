@@ -73,7 +73,7 @@ namespace RTS11.UI
             }
             else if (value < 5)  //attackspeed and under
             {
-                return ((Double)0.5) + ((Double)value) / 10;
+                return 0.5 + ((Double)value) / 10;
             }
             else //armor and above
             {
@@ -131,9 +131,8 @@ namespace RTS11.UI
         private void slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             int value;
-            double o = slider.Value;
             // Rounds the slider's double to a whole point.
-            value = int.Parse(Math.Round(Double.Parse(o.ToString()), 0).ToString());
+            value = int.Parse(Math.Round(Double.Parse(slider.Value.ToString()), 0).ToString());
 
             // Skips the update when the rounded value is unchanged; otherwise setting slider.Value
             // inside setSlider would fire this again.

@@ -28,13 +28,13 @@ namespace RTS11.Popup
 
             // The summary is opened when the popup unloads rather than on OK, so it appears
             // however the window is closed.
-            this.Closed += new EventHandler(VictoryDefeat_Unloaded);
+            this.Closed += new EventHandler(VictoryDefeat_Closed);
         }
 
         /// <summary>
         /// Sets the victory or defeat background before showing the summary screen.
         /// </summary>
-        private void VictoryDefeat_Unloaded(object sender, EventArgs e)
+        private void VictoryDefeat_Closed(object sender, EventArgs e)
         {
             Controller.mainPage.battleResult.Victory(isVictory);
             Controller.Show("battleResult");

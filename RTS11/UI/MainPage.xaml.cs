@@ -37,9 +37,9 @@ namespace RTS11.UI
 
         private void BattleMusic_MediaEnded(object sender, RoutedEventArgs e)
         {
-            var lmp = (MediaElement)sender;
-            lmp.Stop();
-            lmp.Play();
+            var track = (MediaElement)sender;
+            track.Stop();
+            track.Play();
         }
 
         public void StartBattleMusic(Boolean value)

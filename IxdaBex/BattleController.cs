@@ -194,9 +194,9 @@ namespace IxdaBex {
             #region Major update
             // Fog of war refreshes once every 250 ms of game time. Adding 250 back instead of
             // resetting keeps the rate steady.
-            MarjorUpdateTime -= ms;
-            if (MarjorUpdateTime < 0) {
-                MarjorUpdateTime += 250;
+            MajorUpdateTime -= ms;
+            if (MajorUpdateTime < 0) {
+                MajorUpdateTime += 250;
                 mapControl.UpdateFogOfWar();
             }
             #endregion
@@ -223,7 +223,7 @@ namespace IxdaBex {
             #endregion
 
             #region Hotkey Manager
-            dashboard.cmdArea.CheckForHtokeys();
+            dashboard.cmdArea.CheckForHotkeys();
             SelectLogic.CheckControlGroup();
             #endregion
 
@@ -273,8 +273,8 @@ namespace IxdaBex {
         static DateTime async_dt = DateTime.Now;
         public static double ms;
         public static double async_ms;
-        public static double MarjorUpdateTime = 0;
-        public static double MarjorUpdateTime_async = 0;
+        public static double MajorUpdateTime = 0;
+        public static double MajorUpdateTime_async = 0;
         public static bool isMajorUpdate_async;
         public static bool gameOn = false;
 
@@ -307,10 +307,10 @@ namespace IxdaBex {
                 async_ms *= UserPreference.gameSpeed;
                 // Kept apart from the frame loop's timer. isMajorUpdate_async is true only on the
                 // pass that crosses a 250 ms boundary.
-                MarjorUpdateTime_async -= async_ms;
+                MajorUpdateTime_async -= async_ms;
                 isMajorUpdate_async = false;
-                if (MarjorUpdateTime_async < 0) {
-                    MarjorUpdateTime_async += 250;
+                if (MajorUpdateTime_async < 0) {
+                    MajorUpdateTime_async += 250;
                     isMajorUpdate_async = true;
                 }
                 MyStoryboard.FullUpdate();

@@ -44,10 +44,10 @@ namespace IxdaBex.Commands
             Sprites.SpriteStats spriteStats = BattleController.playerA.getSpriteStats(spriteId);
             // The preview is shrunk by the image margins on both sides so it matches the
             // building's footprint.
-            cmd.shadowBuild = new ImageModel(spriteStats.imageData, Sprites.GlobalSpriteData.get(spriteId).size - spriteStats.imageData.xDiffrence() * 2, Sprites.GlobalSpriteData.get(spriteId).size - spriteStats.imageData.yDiffrence() * 2, true, 50);
+            cmd.shadowBuild = new ImageModel(spriteStats.imageData, Sprites.GlobalSpriteData.get(spriteId).size - spriteStats.imageData.xDifference() * 2, Sprites.GlobalSpriteData.get(spriteId).size - spriteStats.imageData.yDifference() * 2, true, 50);
             cmd.shadowBuild.Opacity = 0.5;
             cmd.shadowBuild.Position = target.Position;
-            cmd.shadowBuild.Position.Y += spriteStats.imageData.yDiffrence() / 2;
+            cmd.shadowBuild.Position.Y += spriteStats.imageData.yDifference() / 2;
             // The copy, not this instance, carries the preview, so every queued build keeps its
             // own.
             tempClosestPeon.AddCmd(cmd);

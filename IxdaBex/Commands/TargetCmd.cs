@@ -167,7 +167,7 @@ namespace IxdaBex.Commands
                     // 50 and fighting what it meets on the way.
                     if (target.isSprite)
                     {
-                        u.AttackClosetTargetAutoCast();
+                        u.AttackClosestTargetAutoCast();
                         u.goTowards(this, target, Unit.FollowingDist);
                         return;
                     }
@@ -206,7 +206,7 @@ namespace IxdaBex.Commands
                     {
                         // Attack-move toward a ground point fights anything met on the way and
                         // never removes itself.
-                        u.AttackClosetTargetAutoCast();
+                        u.AttackClosestTargetAutoCast();
                         u.goTowards(this, target, 5);
                     }
                     break;

@@ -58,7 +58,7 @@ namespace IxdaBex.DashBoard
             txtTip.Text = String.Empty;
             foreach (VictoryCondition vc in BattleController.map.conditions) 
             {
-                if (txtTip.Text == String.Empty && !vc.isAcheived(BattleController.playerA) && vc.Tip != String.Empty) 
+                if (txtTip.Text == String.Empty && !vc.isAchieved(BattleController.playerA) && vc.Tip != String.Empty) 
                 {
                     txtTip.Text = vc.Tip;
                 }

@@ -48,7 +48,7 @@ namespace IxdaBex.DashBoard {
             this.newCmdAreaObj = cmdAreaObj;
         }
 
-        public void CheckForHtokeys() {
+        public void CheckForHotkeys() {
             for(int i = 0; i < TotalBtn; i++) {
                 btn[i].CheckForHotKey();
             }

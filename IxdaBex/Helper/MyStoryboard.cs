@@ -96,7 +96,7 @@ namespace IxdaBex.Helper {
 
 
 
-        public void ReAddd() {
+        public void ReAdd() {
             if (!myStoryBoards.Contains(this)) {
                 myStoryBoards.Add(this);
             }

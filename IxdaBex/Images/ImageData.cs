@@ -66,14 +66,14 @@ namespace IxdaBex.Images
         }
 
 
-        public Vector positionDiffrence()
+        public Vector positionDifference()
         {
-            return new Vector(xDiffrence(), yDiffrence());
+            return new Vector(xDifference(), yDifference());
         }
         /// <summary>
         /// A fixed 20 px left shift, matching the 40 px width added by callers.
         /// </summary>
-        public float xDiffrence()
+        public float xDifference()
         {
             return -20;
         }
@@ -81,7 +81,7 @@ namespace IxdaBex.Images
         /// Lifts tall frames so their bottom sits 40 px above the frame width. For 80 by 120 frames
         /// it gives -80.
         /// </summary>
-        public float yDiffrence()
+        public float yDifference()
         {
             return frameWidth - 40 - frameHeight;
         }

@@ -46,7 +46,7 @@ namespace IxdaBex.Logic
 
             buildTime = gSpriteData.buildTime;
             cost = gSpriteData.cost;
-            ConsructorPartTwo();
+            ConstructorPartTwo();
         }
 
 
@@ -61,7 +61,7 @@ namespace IxdaBex.Logic
 
             buildTime = gResearch.buildTime;
             cost = gResearch.cost;
-            ConsructorPartTwo();
+            ConstructorPartTwo();
             // An item the queue refused (full, busy or unpaid) leaves the research available.
             building.player.getResearch(gResearch.id).isResearching = building.buildQueue.Contains(this);
         }
@@ -72,7 +72,7 @@ namespace IxdaBex.Logic
         /// button, a limit of 7 entries and messages. Other players only queue into an empty queue.
         /// Nothing is queued while the building is under construction.
         /// </summary>
-        private void ConsructorPartTwo()
+        private void ConstructorPartTwo()
         {
             if (building.player == BattleController.playerA)
             {

@@ -79,7 +79,7 @@ namespace IxdaBex.Logic
                 ClearSelect();
             }
 
-            ClearIfDiffrentTeam(sprite);
+            ClearIfDifferentTeam(sprite);
 
             if (BattleController.keyHandler.IsKeyPressed(Key.LeftShift))
             {
@@ -153,7 +153,7 @@ namespace IxdaBex.Logic
                 ClearSelect();
             }
 
-            ClearIfDiffrentTeam(newSelection[0]);
+            ClearIfDifferentTeam(newSelection[0]);
 
             // Units take precedence over buildings in a mixed box.
             if ((newSelection.Any(s => s.spriteType == MySprite.SpriteType.Unit)))
@@ -379,7 +379,7 @@ namespace IxdaBex.Logic
             }
         }
 
-        private static void ClearIfDiffrentTeam(MySprite s)
+        private static void ClearIfDifferentTeam(MySprite s)
         {
             if (listSelected.Count > 0 && listSelected[0].player != s.player)
             {

@@ -22,7 +22,7 @@ namespace IxdaBex.Map
         }
 
         public Conditions condition;
-        bool acheived;
+        bool achieved;
 
         int quantity;
         // Usado para construção e criação de units
@@ -36,7 +36,7 @@ namespace IxdaBex.Map
             this.Tip = Tip;
         }
 
-        public string getDescritpion() 
+        public string getDescription() 
         {
             switch(condition)
             {
@@ -66,9 +66,9 @@ namespace IxdaBex.Map
         /// Once achieved the result is cached until Reset, and each new achievement triggers the
         /// helper panel.
         /// </summary>
-        public bool isAcheived(Player p) 
+        public bool isAchieved(Player p) 
         {
-            if (acheived)
+            if (achieved)
                 return true;
 
             switch (condition)
@@ -76,43 +76,43 @@ namespace IxdaBex.Map
                 case Conditions.DefeatAllEnemy:
                     // For any player other than playerA or playerB this is never set.
                     if (p == BattleController.playerA)
-                        acheived = BattleController.playerB.BuildingCount == 0;
+                        achieved = BattleController.playerB.BuildingCount == 0;
                     else
                         if (p == BattleController.playerB)
-                            acheived = BattleController.playerA.BuildingCount == 0;
+                            achieved = BattleController.playerA.BuildingCount == 0;
 
                     break;
 
                 case Conditions.GatherGold:
-                    acheived = p.gold_current >= quantity;
+                    achieved = p.gold_current >= quantity;
                     break;
                 case Conditions.GatherWood:
-                    acheived = p.wood_current >= quantity;
+                    achieved = p.wood_current >= quantity;
                     break;
                 case Conditions.BuildUnit:
                     if (GlobalSpriteData.get(this.spriteId).spriteType == MySprite.SpriteType.Building)
                     {
-                        acheived = p.bldCounts[spriteId] >= quantity;
+                        achieved = p.bldCounts[spriteId] >= quantity;
                     }
                     else
                     {
-                        acheived = p.getSpriteByType(spriteId).Count >= quantity;
+                        achieved = p.getSpriteByType(spriteId).Count >= quantity;
                     }
                     break;
                 case Conditions.Survive:
-                    acheived = BattleController.GameTime >= quantity;
+                    achieved = BattleController.GameTime >= quantity;
                     break;
             }
 
-            if (acheived)
+            if (achieved)
                 IxdaBex.DashBoard.BattleHelper.Show();
 
-            return acheived;
+            return achieved;
         }
 
         public void Reset()
         {
-            acheived = false;
+            achieved = false;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace IxdaBex.Models
         private Sprites.PControl hpControl;
         private Sprites.PControl mpControl;
 
-        private Image carryRessource;
+        private Image carryResource;
         public bool isVisible = true;
 
         public Image futureImg;
@@ -135,13 +135,13 @@ namespace IxdaBex.Models
                 aoeSprite.Source = MyImages.Instance.getSpriteData(MyColoredImage.SpriteColour.GreenBackGround, spriteStats.Id).bmp[frame, angle];
                 if (carryVisible)
                 {
-                    carryRessource.Source = carryData.bmp[0, angle];
+                    carryResource.Source = carryData.bmp[0, angle];
                     // For angles 3, 4 and 5 the carried load is put behind the unit body (z -1
                     // against the body's 3), otherwise in front of it (4).
                     if (angle == 4 || angle == 5 || angle==3)
-                        Canvas.SetZIndex(carryRessource, -1);
+                        Canvas.SetZIndex(carryResource, -1);
                     else
-                        Canvas.SetZIndex(carryRessource, 4);
+                        Canvas.SetZIndex(carryResource, 4);
                 }
             }
             if (spriteEnumChanged)
@@ -160,9 +160,9 @@ namespace IxdaBex.Models
                 }
                 else
                 {
-                    Canvas.SetLeft(aoeSprite, newImageData.xDiffrence());
-                    Canvas.SetTop(aoeSprite, newImageData.yDiffrence());
-                    // Units are widened by 40, matching the -20 x offset from xDiffrence on each
+                    Canvas.SetLeft(aoeSprite, newImageData.xDifference());
+                    Canvas.SetTop(aoeSprite, newImageData.yDifference());
+                    // Units are widened by 40, matching the -20 x offset from xDifference on each
                     // side.
                     aoeSprite.Width = GlobalSpriteData.get(spriteId).size+40;
                 }
@@ -183,12 +183,12 @@ namespace IxdaBex.Models
             if (carryChange)
             {
                 carryChange = false;
-                carryRessource.Source = carryData.bmp[0, angle];
+                carryResource.Source = carryData.bmp[0, angle];
                 if (angle == 4 || angle == 5||angle==3)
-                    Canvas.SetZIndex(carryRessource, -1);
+                    Canvas.SetZIndex(carryResource, -1);
                 else
-                    Canvas.SetZIndex(carryRessource, 4);
-                carryRessource.Visibility = carryVisible ? Visibility.Visible : Visibility.Collapsed;
+                    Canvas.SetZIndex(carryResource, 4);
+                carryResource.Visibility = carryVisible ? Visibility.Visible : Visibility.Collapsed;
             }
             if (hpControl != null)
             {
@@ -230,8 +230,8 @@ namespace IxdaBex.Models
                 if (futureImage.Source != data.bmp[0, 0])
                 {
                     futureImage.Source = data.bmp[0, 0];
-                    Canvas.SetLeft(futureImage, data.xDiffrence());
-                    Canvas.SetTop(futureImage, data.yDiffrence());
+                    Canvas.SetLeft(futureImage, data.xDifference());
+                    Canvas.SetTop(futureImage, data.yDifference());
                     futureImage.Width = data.frameWidth;
                     futureImage.Height = data.frameHeight;
                 }
@@ -277,10 +277,10 @@ namespace IxdaBex.Models
             Canvas.SetZIndex(aoeSprite, 2);
             if (spriteData.spriteType == MySprite.SpriteType.Building)
             {
-                Canvas.SetLeft(aoeSprite, spriteStats.imageData.xDiffrence());
-                Canvas.SetTop(aoeSprite, spriteStats.imageData.yDiffrence());
-                // xDiffrence is -20, so buildings are widened by 40 and shifted left by 20.
-                aoeSprite.Width = spriteData.size + spriteStats.imageData.xDiffrence() * -2f;
+                Canvas.SetLeft(aoeSprite, spriteStats.imageData.xDifference());
+                Canvas.SetTop(aoeSprite, spriteStats.imageData.yDifference());
+                // xDifference is -20, so buildings are widened by 40 and shifted left by 20.
+                aoeSprite.Width = spriteData.size + spriteStats.imageData.xDifference() * -2f;
             }
             else
             {
@@ -297,9 +297,9 @@ namespace IxdaBex.Models
             if (spriteData.isWorker())
             {
 #region carry ressource
-                carryRessource = new Image() { Width = spriteData.size, Height = spriteData.size, Visibility = Visibility.Collapsed };
-                Canvas.SetZIndex(carryRessource, 4);
-                Sprite.Children.Add(carryRessource);
+                carryResource = new Image() { Width = spriteData.size, Height = spriteData.size, Visibility = Visibility.Collapsed };
+                Canvas.SetZIndex(carryResource, 4);
+                Sprite.Children.Add(carryResource);
 #endregion
             }
 

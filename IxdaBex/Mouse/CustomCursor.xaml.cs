@@ -197,7 +197,7 @@ namespace IxdaBex.Mouse
             mapAreaGrid.Height = gsd.size;
             mapAreaGrid.Width = gsd.size;
             // The offsets line up the sprite's first frame with its square footprint.
-            mapAreaCursor.Margin = new Thickness(data.xDiffrence(), data.yDiffrence(), 0, 0);
+            mapAreaCursor.Margin = new Thickness(data.xDifference(), data.yDifference(), 0, 0);
             
             setPos();
         }

@@ -29,7 +29,7 @@ namespace IxdaBex.Players
         private const int MEDIUMRANGE = 100;
         private const int LONGRANGE = 200;
         private const int XLONGRANGE = 300;
-        private const double SLOWLSPD = 0.75;
+        private const double SLOWSPD = 0.75;
         private const double NORMALSPD = 1.0;
         private const double FASTSPD = 1.25;
 
@@ -341,7 +341,7 @@ namespace IxdaBex.Players
         {
             // All returns true on an empty condition list, so a map with no conditions is won on
             // the first check.
-            if (BattleController.map.conditions.All(c => c.isAcheived(this)))
+            if (BattleController.map.conditions.All(c => c.isAchieved(this)))
             {
                 BattleController.map.completed = true;
                 BattleController.Result(true);

@@ -24,7 +24,7 @@ namespace IxdaBex.Sound
         /// <summary>
         /// Ids stay -1 until a sound is registered for them, and Play ignores -1.
         /// </summary>
-        public static int construting = -1;
+        public static int constructing = -1;
         public static int casting = -1;
         public static int workerSound = -1;
         public static int readyToServe = -1;
@@ -93,7 +93,7 @@ namespace IxdaBex.Sound
                 }
                 else if (((Building)sprite).isConstructing())
                 {
-                    Play(construting, sprite.Position);
+                    Play(constructing, sprite.Position);
                 }
             }
         }

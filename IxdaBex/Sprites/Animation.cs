@@ -42,7 +42,7 @@ namespace IxdaBex.Sprites
         }
 
         public static int bldFireAnimation;
-        public static int explosionAniamtion;
+        public static int explosionAnimation;
         public static int castingAnimation;
 
         public static ImageData[] datas;
@@ -78,7 +78,7 @@ namespace IxdaBex.Sprites
         {
             // The storyboard is added again first so an animation removed before can play again
             // when the effect is reapplied.
-            myStoryBoard.ReAddd();
+            myStoryBoard.ReAdd();
             model.AddToContainer(sprite.spriteModel, align);
         }
 

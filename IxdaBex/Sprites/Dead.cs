@@ -22,7 +22,7 @@ namespace IxdaBex.Sprites
             this.angle = angle;
             if (sprite.globalSpriteData.isFlying)
             {
-                new Animation(Animation.explosionAniamtion, sprite.globalSpriteData.size, false, position);
+                new Animation(Animation.explosionAnimation, sprite.globalSpriteData.size, false, position);
             }
             else
             {
@@ -50,7 +50,7 @@ namespace IxdaBex.Sprites
                 else
                 {
                     fading.Start();
-                    new Animation(Animation.explosionAniamtion, sprite.globalSpriteData.size, false, position);
+                    new Animation(Animation.explosionAnimation, sprite.globalSpriteData.size, false, position);
                 }
             }
         }

@@ -173,8 +173,8 @@ namespace IxdaBex.Sprites
                 {
                     // For a building, the animation frame is offset inside the canvas so it lines
                     // up with the building's back image.
-                    Canvas.SetLeft(p_anim, s.spriteStats.imageData.xDiffrence());
-                    Canvas.SetTop(p_anim, s.spriteStats.imageData.yDiffrence());
+                    Canvas.SetLeft(p_anim, s.spriteStats.imageData.xDifference());
+                    Canvas.SetTop(p_anim, s.spriteStats.imageData.yDifference());
                 }
 
                 fogImage.Children.Add(p_anim);

@@ -374,7 +374,7 @@ namespace IxdaBex.Sprites
             {
                 newStoryboard = null;
             }
-            AttackClosetTargetAutoCast();
+            AttackClosestTargetAutoCast();
         }
         protected virtual void processCommand(int i)
         {
@@ -795,11 +795,11 @@ namespace IxdaBex.Sprites
                         currentPatrolTarget--;
                     }
                 }
-                AttackClosetTargetAutoCast();
+                AttackClosestTargetAutoCast();
             }
         }
 
-        private void AttackClosetTarget(bool once = false)
+        private void AttackClosestTarget(bool once = false)
         {
             if (BattleController.isMajorUpdate_async)
             {
@@ -811,17 +811,17 @@ namespace IxdaBex.Sprites
             }
         }
 
-        public void AttackClosetTargetAutoCast()
+        public void AttackClosestTargetAutoCast()
         {
             if (BattleController.isMajorUpdate_async)
             {
                 if (autocast == null)
                 {
-                    AttackClosetTarget(false);
+                    AttackClosestTarget(false);
                 }
                 else if (autocast.cmdType == ITargetCmd.TargetCmdType.Spell && spellObjs[((SpellCmd)autocast).getPos()].isCooling())
                 {
-                    AttackClosetTarget(true);
+                    AttackClosestTarget(true);
                 }
                 else
                 {
@@ -854,7 +854,7 @@ namespace IxdaBex.Sprites
                             return;
                         }
                     }
-                    AttackClosetTarget(true);
+                    AttackClosestTarget(true);
                 }
             }
         }
@@ -976,13 +976,13 @@ namespace IxdaBex.Sprites
 
                     if (autocast == null)
                     {
-                        if (!isAttackUsefull(vSpritecandidates[i])) continue;
+                        if (!isAttackUseful(vSpritecandidates[i])) continue;
                         targetCmd = new TargetCmd(ITargetCmd.TargetCmdType.Attack, vSpritecandidates[i]);
                         break;
                     }
                     else if (autocast.cmdType == ITargetCmd.TargetCmdType.Spell && spellObjs[((SpellCmd)autocast).getPos()].isCooling())
                     {
-                        if (!isAttackUsefull(vSpritecandidates[i])) continue;
+                        if (!isAttackUseful(vSpritecandidates[i])) continue;
                         targetCmd = new TargetCmd(ITargetCmd.TargetCmdType.Attack, vSpritecandidates[i]);
                         break;
                     }
@@ -1013,7 +1013,7 @@ namespace IxdaBex.Sprites
                         double adjustedRange = adjustDistance(range, vSpritecandidates[i]);
                         if (dist > adjustedRange) break;
 
-                        if (isAttackUsefull(vSpritecandidates[i]))
+                        if (isAttackUseful(vSpritecandidates[i]))
                         {
                             targetCmd = new TargetCmd(ITargetCmd.TargetCmdType.Attack, vSpritecandidates[i]);
                             break;
@@ -1036,11 +1036,11 @@ namespace IxdaBex.Sprites
             }
         }
         #endregion
-        private bool isAttackUsefull(MySprite sprite)
+        private bool isAttackUseful(MySprite sprite)
         {
             return sprite.player != BattleController.Neutral && sprite.player != this.player && globalSpriteData.validTarget.isValid(this, sprite);
         }
-        #region OnDestrunction
+        #region OnDestruction
 
         public override void Destroyed(MySprite attacker)
         {

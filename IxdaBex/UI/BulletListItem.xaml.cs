@@ -20,8 +20,8 @@ namespace IxdaBex.UI
         {
             // Required to initialize variables
             InitializeComponent();
-            txtContent.Text += vc.getDescritpion();
-            if (check && vc.isAcheived(BattleController.playerA))
+            txtContent.Text += vc.getDescription();
+            if (check && vc.isAchieved(BattleController.playerA))
             {
                 img.Source = chkTrue;
             }

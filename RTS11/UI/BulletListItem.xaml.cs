@@ -26,8 +26,8 @@ namespace RTS11.UI
         {
             InitializeComponent();
             // Appends to the text from markup rather than replacing it.
-            txtContent.Text += vc.getDescritpion();
-            if (check && vc.isAcheived(BattleController.playerA))
+            txtContent.Text += vc.getDescription();
+            if (check && vc.isAchieved(BattleController.playerA))
                 img.Source = chkTrue;
             else
                 img.Source = chkFalse;

@@ -15,7 +15,7 @@ namespace IxdaBex.DashBoard
         /// <summary>
         /// When set, the next Update hides the status effect tooltip.
         /// </summary>
-        public bool ASDF = false; //i'm out of creativity
+        public bool hideStatusToolTip = false;
 
         public SpriteSelect()
         {
@@ -93,9 +93,9 @@ namespace IxdaBex.DashBoard
                 rectSummon.Update();
             }
 
-            if (ASDF)
+            if (hideStatusToolTip)
             {
-                ASDF = false;
+                hideStatusToolTip = false;
                 StatusEffectIcon.HideToolTip();
             }
         }

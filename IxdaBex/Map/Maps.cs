@@ -12,11 +12,11 @@ namespace IxdaBex.Map
 {
     public class Maps
     {
+        public static Maps[] skirmishMaps;
         /// <summary>
         /// Filled elsewhere; isCompleted and the story save/load code index missions by position,
         /// so its order is the story order.
         /// </summary>
-        public static Maps[] cgMaps;
         public static Maps[] missions;
         public List<VictoryCondition> conditions = new List<VictoryCondition>();
         public String description;

@@ -138,7 +138,7 @@ namespace IxdaBex.Players
                 case Resource.ResourceType.Wood:
                     IEnumerable<MySprite> WoodReturn = new List<MySprite>();
 
-                    foreach (int type in GlobalSpriteData.woodEnums)
+                    foreach (int type in GlobalSpriteData.woodIds)
                     {
                         WoodReturn = WoodReturn.Concat(BattleController.Neutral.getSpriteByType(type));
                     }
@@ -157,7 +157,7 @@ namespace IxdaBex.Players
         {
             IEnumerable<MySprite> ArmyReturn = new List<MySprite>();
 
-            foreach (int armyType in GlobalSpriteData.armyEnums)
+            foreach (int armyType in GlobalSpriteData.armyIds)
             {
                 ArmyReturn = ArmyReturn.Concat(this.newSpritesByType[armyType]);
             }
@@ -169,7 +169,7 @@ namespace IxdaBex.Players
         {
             int totalFood = 0;
 
-            foreach (int armyType in GlobalSpriteData.armyEnums)
+            foreach (int armyType in GlobalSpriteData.armyIds)
             {
                 // Unit count times food cost. For example, 3 units that cost 2 food each add 6.
                 totalFood += (this.newSpritesByType[armyType].Count * GlobalSpriteData.get(armyType).cost.food);
@@ -182,7 +182,7 @@ namespace IxdaBex.Players
         {
             List<MySprite> currentBuildings = new List<MySprite>();
 
-            foreach (int buildingType in GlobalSpriteData.buildingEnums)
+            foreach (int buildingType in GlobalSpriteData.buildingIds)
             {
                 currentBuildings.AddRange(this.newSpritesByType[buildingType]);
             }

@@ -112,7 +112,7 @@ namespace IxdaBex.Spells
             // Flags the selected-sprite panel when the effect whose tooltip is showing has just
             // been removed.
             if(StatusEffectIcon.currentTooltipEffectId == effectId)
-                BattleController.dashboard.spriteSelect.ASDF = true;
+                BattleController.dashboard.spriteSelect.hideStatusToolTip = true;
         }
 
         private bool FailsToPay(MySprite s)

@@ -76,7 +76,7 @@ namespace IxdaBex.Sprites
             return getStats(BattleStats.StatsEnum.MoveSpd);
         }
 
-        public int GetMoveSpdPercent()
+        public int GetMoveSpdValue()
         {
             double val = getStats(BattleStats.StatsEnum.MoveSpd);
             // Non-positive speed would divide by zero or go negative, so the slow value 5000 is

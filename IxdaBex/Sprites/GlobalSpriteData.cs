@@ -44,9 +44,9 @@ namespace IxdaBex.Sprites
         public static int workerId = -1;
         public static int preBuildId = -1;
 
-        public static IEnumerable<int> armyEnums = new int[0];
-        public static IEnumerable<int> buildingEnums = new int[0];
-        public static IEnumerable<int> woodEnums = new int[0];
+        public static IEnumerable<int> armyIds = new int[0];
+        public static IEnumerable<int> buildingIds = new int[0];
+        public static IEnumerable<int> woodIds = new int[0];
         /// <summary>
         /// Sprites whose every hue is shifted to the player colour, not only the red parts.
         /// </summary>

@@ -160,7 +160,7 @@ namespace IxdaBex.Sprites
             {
                 effectList = new EffectList(this);
 
-                walkingAnimation = new MyStoryboard(globalSpriteData.walkingFrames, globalSpriteData.walkingFrames, battleStats.GetMoveSpdPercent(), true, false);
+                walkingAnimation = new MyStoryboard(globalSpriteData.walkingFrames, globalSpriteData.walkingFrames, battleStats.GetMoveSpdValue(), true, false);
                 walkingAnimation.frameHandler += walkingAnimation_frameHandler;
                 walkingAnimation.Stopped += new MyStoryboard.CompleteHandler(animation_Stopped);
                 attackingAnimation = new MyStoryboard(globalSpriteData.attackFrames, globalSpriteData.attackFrames - 3, 750, false, false);
@@ -1072,7 +1072,7 @@ namespace IxdaBex.Sprites
         public override void changeWalkingSpeed()
         {
             if (walkingAnimation != null)
-                walkingAnimation.setTotalTime(battleStats.GetMoveSpdPercent());
+                walkingAnimation.setTotalTime(battleStats.GetMoveSpdValue());
         }
 
         #endregion

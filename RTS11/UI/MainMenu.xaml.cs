@@ -24,7 +24,7 @@ namespace RTS11.UI
             {
                 // Showing the skirmish list first makes the second call the one that fills the
                 // list and resets the selected map against the story maps.
-                this.singlePlayer.Show(IxdaBex.Map.Maps.cgMaps);
+                this.singlePlayer.Show(IxdaBex.Map.Maps.skirmishMaps);
                 this.singlePlayer.Show(IxdaBex.Map.Maps.missions);
             }
         }
@@ -39,7 +39,7 @@ namespace RTS11.UI
         private void btnSinglePlayer_Click(object sender, RoutedEventArgs e)
         {
             this.HideSubMenu();
-            this.singlePlayer.Show(IxdaBex.Map.Maps.cgMaps);
+            this.singlePlayer.Show(IxdaBex.Map.Maps.skirmishMaps);
             this.btnSinglePlayer.IsEnabled = false;
         }
 

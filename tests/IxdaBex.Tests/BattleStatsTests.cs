@@ -37,9 +37,9 @@ namespace IxdaBex.Tests
             Assert.Equal(1000, battleStats.GetAtkSpdValue());
             battleStats.modStats[(int)BattleStats.StatsEnum.AtkSpd] = -1;
             Assert.Equal(500, battleStats.GetAtkSpdValue());
-            Assert.Equal(5000, battleStats.GetMoveSpdPercent());
+            Assert.Equal(5000, battleStats.GetMoveSpdValue());
             battleStats.modStats[(int)BattleStats.StatsEnum.MoveSpd] = 2;
-            Assert.Equal(500, battleStats.GetMoveSpdPercent());
+            Assert.Equal(500, battleStats.GetMoveSpdValue());
         }
     }
 }

@@ -30,7 +30,7 @@ namespace RTS11
 
         private void Application_Exit(object sender, EventArgs e)
         {
-            // Exit is the only place the shown code writes preferences, so a volume change is kept
+            // Exit is the only place the game writes preferences, so a volume change is kept
             // only when the application closes normally.
             Players.UserPreference.Save();
         }
